@@ -422,7 +422,7 @@ public class UIControl : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            GA.FinishLevel((GetCurLevel()+1).ToString());
+            GA.FinishLevel(GetCurLevel().ToString());
         }
 
         winPage.SetActive(true);
