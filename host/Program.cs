@@ -178,7 +178,8 @@ namespace Host
 
         /// <summary>
         /// What the screen would show: the open pages and their texts, the figures of the race,
-        /// the stairs laid per colour and the skybox controls.
+        /// the bricks lying on the platforms and the stairs laid, per colour, and the skybox
+        /// controls.
         /// </summary>
         public static string Show()
         {
@@ -237,6 +238,25 @@ namespace Host
                     .Append(hc.GetIsOver() ? ", over" : ", racing")
                     .AppendLine();
             }
+
+            // 平台上的砖 (背包里的不算)
+            int[] lying = new int[colorNames.Length];
+            foreach (GameObject brick in GameObject.FindGameObjectsWithTag("Brick"))
+            {
+                if (brick.transform.parent.GetComponent<BrickPlan>() != null)
+                {
+                    lying[brick.GetComponent<Brick>().colorID]++;
+                }
+            }
+            string bricks = "";
+            for (int i = 0; i < lying.Length; i++)
+            {
+                if (lying[i] > 0)
+                {
+                    bricks += " " + colorNames[i] + " " + lying[i];
+                }
+            }
+            sb.AppendLine("bricks on the platforms:" + (bricks == "" ? " none" : bricks));
 
             SortedDictionary<string, int> laid = new SortedDictionary<string, int>();
             foreach (GameObject stair in GameObject.FindGameObjectsWithTag("Stair"))

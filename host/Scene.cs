@@ -3,11 +3,16 @@
 // children, components and public fields that the scripts look up. The tops of platforms and of
 // unbuilt stairs are at y = 0, doors are standing trigger boxes.
 //
-// Level layout (both level scenes, platforms along +Z, x from -8 to 8):
-//   plan_01 z -8..8, plan_02 z 16..32, plan_03 z 40..56, plan_04 (finish) z 64..76.
+// Level layout (game001 and game002, platforms along +Z, x from -10 to 10, tops at y = 0):
+//   plan_01 z -14..8, plan_02 z 16..32, plan_03 z 40..56, plan_04 (finish) z 64..76.
+//   Brick grids centred on brickPlan_1_1 (0, 0, 1), brickPlan_2_1 (0, 0, 25), brickPlan_3_1
+//   (0, 0, 49); the figures start at z = -6.5 (sceneData PlayerPos).
 //   Bridges: five a gap at x = -6, -3, 0, 3, 6, each eight stairs of one unit (z 8..16, 32..40,
-//   56..64); DoorDown at the bridge start, DoorUp_1 at its end.
-//   game002 has no bridges from plan_02 to plan_03: a Catapult across plan_02 at z = 29.5.
+//   56..64); DoorDown at the bridge start, DoorUp_1 at its end, a rail on each side.
+//   Borders flush with the ground along the platforms' edges; between the bridge heads the
+//   platform's front edge is a wall (IsWall) holding a border.
+//   game002 has no bridges from plan_02 to plan_03: a Catapult across plan_02 at z = 29.5 (where
+//   brickPlan_2_1 is) throws the figures to plan_03.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -38,8 +43,9 @@ namespace Host
         static readonly string[] effects = { "gray", "red", "yellow", "blue", "green", "cyan", "orange", "pink", "purple" };
         static readonly string[] skies = { "Sky 01", "Sky 02", "Sky 03", "Sky 04", "Sky 05", "Skybox" };
 
-        // 平台中心z (plan_01..plan_03), 半宽8
-        static readonly float[] planZ = { 0f, 24f, 48f };
+        // 平台前沿z (plan_01..plan_03), 宽20
+        static readonly float[] planEnd = { 8f, 32f, 56f };
+        const float planWidth = 20f;
         static readonly float[] lanes = { -6f, -3f, 0f, 3f, 6f };
         const int stairCount = 8;
         const float stairWidth = 1.5f;
@@ -101,12 +107,12 @@ namespace Host
             // 道具
             GameObject beltShort = Make("belt_short", null, Vector3.zero, "ShortUp");
             Box(beltShort, new Vector3(0, 0.05f, 0), new Vector3(1.5f, 0.1f, 1.5f), true);
-            Make("arrows", beltShort.transform, new Vector3(0, 0.1f, 0)).AddComponent<MeshRenderer>();
+            Make("arrows", beltShort.transform, new Vector3(0, 0.1f, 0));
             Resources.Register("prop/belt_short", beltShort);
 
             GameObject beltLong = Make("belt_long", null, Vector3.zero, "LongUp");
             Box(beltLong, new Vector3(0, 0.05f, 0), new Vector3(1.5f, 0.1f, 6f), true);
-            Make("arrows", beltLong.transform, new Vector3(0, 0.1f, 0)).AddComponent<MeshRenderer>();
+            Make("arrows", beltLong.transform, new Vector3(0, 0.1f, 0));
             Resources.Register("prop/belt_long", beltLong);
 
             GameObject banana = Make("banana", null, Vector3.zero, "Banana");
@@ -196,15 +202,14 @@ namespace Host
             // 设置页: 0 震动, 1 音效
             GameObject setPage = Make("settingPage", canvas.transform, Vector3.zero);
             GameObject didText = Make("didText", setPage.transform, Vector3.zero);
-            didText.AddComponent<Text>().text = "Contact us";
+            didText.AddComponent<Text>();
             didText.SetActive(false);
             uiCtrl.setBtns = new List<GameObject>();
             foreach (string b in new string[] { "vibrateBtn", "soundBtn" })
             {
                 GameObject btn = Make(b, setPage.transform, Vector3.zero);
-                btn.AddComponent<Image>();
-                Make("on", btn.transform, Vector3.zero).AddComponent<Image>().sprite = new Sprite(b + "_on");
-                Make("off", btn.transform, Vector3.zero).AddComponent<Image>().sprite = new Sprite(b + "_off");
+                Make("on", btn.transform, Vector3.zero);
+                Make("off", btn.transform, Vector3.zero);
                 uiCtrl.setBtns.Add(btn);
             }
             setPage.SetActive(false);
@@ -219,7 +224,7 @@ namespace Host
             GameObject losePage = Make("losePage", canvas.transform, Vector3.zero);
             losePage.SetActive(false);
 
-            Make("sound", canvas.transform, Vector3.zero).AddComponent<AudioSource>().clip = uiCtrl.effectClip[0];
+            Make("sound", canvas.transform, Vector3.zero).AddComponent<AudioSource>();
         }
 
         static void BuildShop(GameObject canvas, UIControl uiCtrl)
@@ -247,7 +252,7 @@ namespace Host
             {
                 GameObject btn = Make(t + "Btn", shopPage.transform, new Vector3(x, 400, 0));
                 btn.AddComponent<Image>().sprite = shop.btnBg[0];
-                Make("label", btn.transform, Vector3.zero).AddComponent<Text>().text = t;
+                Make("label", btn.transform, Vector3.zero);
                 x += 200;
             }
 
@@ -271,8 +276,8 @@ namespace Host
                 list.SetActive(l == 0);
             }
 
-            Make("buyBtn", shopPage.transform, Vector3.zero).AddComponent<Image>();
-            Make("freeBuyBtn", shopPage.transform, Vector3.zero).AddComponent<Image>();
+            Make("buyBtn", shopPage.transform, Vector3.zero);
+            Make("freeBuyBtn", shopPage.transform, Vector3.zero);
             Make("gold", shopPage.transform, Vector3.zero).AddComponent<Text>();
             shopPage.SetActive(false);
         }
@@ -303,43 +308,39 @@ namespace Host
         {
             GameObject level = Make(name, null, Vector3.zero);
 
-            // 平台: plan_01..plan_03 16x16, plan_04 终点 16x12
-            for (int k = 0; k < 3; k++)
-            {
-                Plan(level, "plan_0" + (k + 1), planZ[k], 16f);
-            }
-            GameObject finish = Plan(level, "plan_04", 70f, 12f);
+            // 平台: plan_01 深22 (起点后面留地方), plan_02/plan_03 深16, plan_04 终点深12
+            Plan(level, "plan_01", -3f, 22f);
+            Plan(level, "plan_02", 24f, 16f);
+            Plan(level, "plan_03", 48f, 16f);
+            Plan(level, "plan_04", 70f, 12f);
 
             // 边: 两侧, 起点后沿, 终点前沿
-            for (int k = 0; k < 3; k++)
-            {
-                SideBorders(level, planZ[k], 16f);
-            }
+            SideBorders(level, -3f, 22f);
+            SideBorders(level, 24f, 16f);
+            SideBorders(level, 48f, 16f);
             SideBorders(level, 70f, 12f);
-            Border(level.transform, "border_back", new Vector3(0, 0, -8.1f), new Vector3(16f, 1f, 0.2f));
-            Border(level.transform, "border_end", new Vector3(0, 0, 76.1f), new Vector3(16f, 1f, 0.2f));
+            Border(level.transform, "border_back", new Vector3(0, 0, -14.1f), new Vector3(planWidth, 1f, 0.2f));
+            Border(level.transform, "border_end", new Vector3(0, 0, 76.1f), new Vector3(planWidth, 1f, 0.2f));
 
             for (int k = 0; k < 3; k++)
             {
-                float zEnd = planZ[k] + 8f;
+                float zEnd = planEnd[k];
                 GameObject stage = Make("stage_" + (k + 1), level.transform, Vector3.zero);
-                GameObject bridge;
                 if (k == 1 && catapult)
                 {
                     // 弹射台: 方块点就在弹射台上, AI走到这里就被弹到plan_03
                     Make("brickPlan_2_1", stage.transform, new Vector3(0, 0, 29.5f));
-                    bridge = Make("bridge", stage.transform, Vector3.zero);
+                    Make("bridge", stage.transform, Vector3.zero);
                     GameObject cat = Make("Catapult", stage.transform, new Vector3(0, 0, 29.5f), "Catapult");
                     Box(cat, new Vector3(0, -0.05f, 0), new Vector3(12f, 0.1f, 1f), false);
-                    cat.AddComponent<MeshRenderer>();
-                    Border(stage.transform, "border_front", new Vector3(0, 0, zEnd + 0.1f), new Vector3(16f, 1f, 0.2f));
-                    Border(stage.transform, "border_back", new Vector3(0, 0, zEnd + 7.9f), new Vector3(16f, 1f, 0.2f));
+                    Border(stage.transform, "border_front", new Vector3(0, 0, zEnd + 0.1f), new Vector3(planWidth, 1f, 0.2f));
+                    Border(stage.transform, "border_back", new Vector3(0, 0, zEnd + 7.9f), new Vector3(planWidth, 1f, 0.2f));
                     continue;
                 }
 
                 Vector3 planPos = k == 0 ? new Vector3(0, 0, 1f) : (k == 1 ? new Vector3(0, 0, 25f) : new Vector3(0, 0, 49f));
                 Make("brickPlan_" + (k + 1) + "_1", stage.transform, planPos);
-                bridge = Make("bridge", stage.transform, Vector3.zero);
+                GameObject bridge = Make("bridge", stage.transform, Vector3.zero);
                 for (int b = 0; b < lanes.Length; b++)
                 {
                     BuildBridge(bridge, "point_" + (b + 1), new Vector3(lanes[b], 0, zEnd));
@@ -352,7 +353,6 @@ namespace Host
                     float cx = (gaps[g] + gaps[g + 1]) / 2f;
                     float w = gaps[g + 1] - gaps[g];
                     GameObject wall = Make("wall_" + (g / 2 + 1), stage.transform, new Vector3(cx, 0, zEnd + 0.1f), "IsWall");
-                    wall.AddComponent<MeshRenderer>();
                     Border(wall.transform, "border", Vector3.zero, new Vector3(w, 1f, 0.2f));
                     Border(stage.transform, "border_" + (g / 2 + 1), new Vector3(cx, 0, zEnd + 7.9f), new Vector3(w, 1f, 0.2f));
                 }
@@ -363,14 +363,14 @@ namespace Host
         static GameObject Plan(GameObject level, string name, float z, float depth)
         {
             GameObject plan = Make(name, level.transform, new Vector3(0, 0, z), "Plan");
-            Box(plan, new Vector3(0, -0.5f, 0), new Vector3(16f, 1f, depth), false);
+            Box(plan, new Vector3(0, -0.5f, 0), new Vector3(planWidth, 1f, depth), false);
             return plan;
         }
 
         static void SideBorders(GameObject level, float z, float depth)
         {
-            Border(level.transform, "border_left", new Vector3(-8.1f, 0, z), new Vector3(0.2f, 1f, depth));
-            Border(level.transform, "border_right", new Vector3(8.1f, 0, z), new Vector3(0.2f, 1f, depth));
+            Border(level.transform, "border_left", new Vector3(-planWidth / 2f - 0.1f, 0, z), new Vector3(0.2f, 1f, depth));
+            Border(level.transform, "border_right", new Vector3(planWidth / 2f + 0.1f, 0, z), new Vector3(0.2f, 1f, depth));
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace Host
         static float[] GapSegments()
         {
             List<float> gaps = new List<float>();
-            float from = -8f;
+            float from = -planWidth / 2f;
             foreach (float lane in lanes)
             {
                 gaps.Add(from);
@@ -387,7 +387,7 @@ namespace Host
                 from = lane + stairWidth / 2f;
             }
             gaps.Add(from);
-            gaps.Add(8f);
+            gaps.Add(planWidth / 2f);
             return gaps.ToArray();
         }
 

@@ -174,7 +174,6 @@ public class AIControl : MonoBehaviour,HumanComponent
             // Close enough to the target: stand until the next target is chosen.
             if(posOffset.sqrMagnitude>0.01f)
             {
-                //direction
                 // Same yaw convention as the player's drag: the angle from world +Z, signed by x.
                 float angle = Vector3.Angle(Vector3.forward,posOffset);
                 if(posOffset.x<0)
@@ -252,6 +251,12 @@ public class AIControl : MonoBehaviour,HumanComponent
         }
         if(!isUpBridge)
         {
+            // Bricks lost on the way (a knock-back, a banana or a bomb) send it back to collect.
+            if(backpack.transform.childCount==0)
+            {
+                NewTrip();
+                return GetTargetPos();
+            }
             Vector3 offset = bridgePos-myPos;
             offset.y=0;
             if(offset.sqrMagnitude<0.09f||isOnBridge)
@@ -282,8 +287,7 @@ public class AIControl : MonoBehaviour,HumanComponent
     void NewTrip()
     {
         int[] platNums = { 10, 20, 15, 10 };
-        int platNum = platNums[planNum<4?planNum:0];
-        tripNum = Random.Range(platNum/2,platNum+1);
+        tripNum = Random.Range(platNums[planNum]/2,platNums[planNum]+1);
         isBuild=false;
         isUpBridge=false;
         isTag=false;

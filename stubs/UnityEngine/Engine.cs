@@ -23,7 +23,7 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame: Time advances; Start of new behaviours; Update; LateUpdate; coroutines step;
-        /// physics and contact messages; then the pending Destroys.
+        /// the pending Destroys; physics and contact messages; then the Destroys they asked for.
         /// </summary>
         public static void Frame(float deltaTime)
         {
@@ -67,8 +67,14 @@ namespace UnityEngine
             }
             coroutines.RemoveAll(c => c.done);
 
+            // As in Unity, what the scripts destroyed is gone before the next physics step.
+            DestroyPending();
             Physics.Step(deltaTime);
+            DestroyPending();
+        }
 
+        static void DestroyPending()
+        {
             Object[] destroys = pendingDestroys.ToArray();
             pendingDestroys.Clear();
             foreach (Object o in destroys) DestroyNow(o);

@@ -1,0 +1,425 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// What happens on the track: figures colliding, the props, and the bots' race.
+    /// </summary>
+    public class RaceEventTests
+    {
+        static PlayerControl Player()
+        {
+            return Object.FindObjectOfType<PlayerControl>();
+        }
+
+        static List<AIControl> Bots()
+        {
+            List<AIControl> bots = new List<AIControl>();
+            Transform humans = GameObject.Find("humans").transform;
+            for (int i = 0; i < humans.childCount; i++)
+            {
+                AIControl bot = humans.GetChild(i).GetComponent<AIControl>();
+                if (bot != null) bots.Add(bot);
+            }
+            return bots;
+        }
+
+        static Transform Plan(int k)
+        {
+            return GameObject.Find("brickPlan_" + k + "_1").transform;
+        }
+
+        /// <summary>The bricks of a colour lying on platform k (not carried).</summary>
+        static List<Brick> Lying(int k, int colorId)
+        {
+            List<Brick> list = new List<Brick>();
+            Transform plan = Plan(k);
+            for (int i = 0; i < plan.childCount; i++)
+            {
+                Brick brick = plan.GetChild(i).GetComponent<Brick>();
+                if (brick != null && brick.colorID == colorId) list.Add(brick);
+            }
+            return list;
+        }
+
+        /// <summary>Gives a figure bricks by putting it on bricks of its colour, one a frame.</summary>
+        static void Give(HumanComponent figure, int count, int k = 1)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                figure.GetMyTransform().position = Lying(k, figure.GetColorID())[0].transform.position;
+                TestGame.Frames(1);
+            }
+        }
+
+        /// <summary>
+        /// Puts the bot at (x, 0, -10), behind the brick grid, and the player touching it 0.3 to its
+        /// right; runs two frames.
+        /// </summary>
+        static void Meet(PlayerControl player, AIControl bot, float x)
+        {
+            bot.transform.position = new Vector3(x, 0, -10);
+            player.transform.position = new Vector3(x + 0.3f, 0, -10);
+            TestGame.Frames(2);
+        }
+
+        /// <summary>
+        /// Drags straight up (the middle lane: bricks, bridge, door) until the player's bricks appear on
+        /// platform k, that is until it has arrived there; then lets go.
+        /// </summary>
+        static void WalkTo(PlayerControl player, int k)
+        {
+            Pointer.current.position.SetValue(new Vector2(540, 960));
+            Pointer.current.press.SetValue(1);
+            TestGame.Frames(1);
+            Pointer.current.position.SetValue(new Vector2(540, 1160));
+            for (int i = 0; i < 900 && Lying(k, player.colorID).Count == 0; i++) TestGame.Frames(1);
+            Pointer.current.press.SetValue(0);
+            TestGame.Frames(1);
+        }
+
+        /// <summary>The props of a kind (by tag) lying on platform k.</summary>
+        static List<GameObject> Props(int k, string tag)
+        {
+            List<GameObject> list = new List<GameObject>();
+            Transform plan = Plan(k);
+            for (int i = 0; i < plan.childCount; i++)
+            {
+                if (plan.GetChild(i).CompareTag(tag)) list.Add(plan.GetChild(i).gameObject);
+            }
+            return list;
+        }
+
+        static List<Brick> Carried(HumanComponent figure)
+        {
+            List<Brick> list = new List<Brick>();
+            Transform backpack = figure.GetMyTransform().Find("backpack");
+            for (int i = 0; i < backpack.childCount; i++) list.Add(backpack.GetChild(i).GetComponent<Brick>());
+            return list;
+        }
+
+        [Fact]
+        public void Collision_LighterCarrierFliesBackDropsGreyBricks_ShakeVibrationSound()
+        {
+            TestGame.Launch(3);
+            TestGame.Command("click StartClick");
+            PlayerControl player = Player();
+            AIControl bot = Bots()[0];
+            Give(player, 2);
+            Give(bot, 4);
+            Assert.Equal(2, player.GetBackpackLength());
+            Assert.Equal(4, bot.GetBackpackLength());
+            List<Brick> dropped = Carried(player);
+            Transform cam = Object.FindObjectOfType<CameraControl>().transform.GetChild(0);
+            AudioSource sound = player.GetComponent<AudioSource>();
+            int vibrations = Handheld.VibrateCount;
+
+            // The player (2 bricks) meets a bot carrying 4: it flies up and away, its bricks drop
+            // and turn grey, the camera shakes, the phone vibrates, the hit sounds.
+            Meet(player, bot, 0);
+            Assert.Equal(0, player.GetBackpackLength());
+            Assert.Equal(4, bot.GetBackpackLength());
+            Assert.All(dropped, b => Assert.Equal(0, b.colorID));
+            Assert.NotEqual(0f, cam.localPosition.x);
+            Assert.Equal(vibrations + 1, Handheld.VibrateCount);
+            Assert.Equal(1, sound.PlayCount);
+            TestGame.Frames(10);
+            Assert.True(player.transform.position.y > 1f);
+            Assert.True(player.transform.position.x > 1.5f);
+
+            // Once landed, a grey brick is anyone's: the bot takes it and it turns the bot's colour.
+            TestGame.Frames(50);
+            Brick grey = dropped.Find(b => b != null && b.transform.parent == Plan(1));
+            bot.transform.position = grey.transform.position;
+            TestGame.Frames(1);
+            Assert.Equal(5, bot.GetBackpackLength());
+            Assert.Equal(bot.colorID, grey.colorID);
+        }
+
+        [Fact]
+        public void Collision_Rules_EqualStacksNobody_HeavierStays_SettingsOffNoVibrationNoSound()
+        {
+            TestGame.Launch(3);
+            TestGame.Command("click ShowSetting");
+            TestGame.Command("click SettingClick 0");
+            TestGame.Command("click SettingClick 1");
+            TestGame.Command("click SettingBack");
+            TestGame.Command("click StartClick");
+            PlayerControl player = Player();
+            List<AIControl> bots = Bots();
+            Transform cam = Object.FindObjectOfType<CameraControl>().transform.GetChild(0);
+            int vibrations = Handheld.VibrateCount;
+            Give(player, 2);
+            Give(bots[0], 2);
+            Give(bots[1], 1);
+            Give(bots[2], 4);
+
+            // Equal stacks: nobody is knocked back.
+            Meet(player, bots[0], -6);
+            Assert.Equal(new[] { 2, 2 }, new[] { player.GetBackpackLength(), bots[0].GetBackpackLength() });
+            Assert.Equal(0f, cam.localPosition.x);
+
+            // The player carries more: the bot flies back and drops its brick, the player keeps
+            // its own.
+            Brick botBrick = Carried(bots[1])[0];
+            Meet(player, bots[1], -2);
+            Assert.Equal(new[] { 2, 0 }, new[] { player.GetBackpackLength(), bots[1].GetBackpackLength() });
+            Assert.Equal(0, botBrick.colorID);
+
+            // The player carries fewer: knocked back and shaken, but with vibration and sound off
+            // neither happens.
+            Meet(player, bots[2], 4);
+            Assert.Equal(new[] { 0, 4 }, new[] { player.GetBackpackLength(), bots[2].GetBackpackLength() });
+            Assert.NotEqual(0f, cam.localPosition.x);
+            Assert.Equal(vibrations, Handheld.VibrateCount);
+            Assert.Equal(0, player.GetComponent<AudioSource>().PlayCount);
+            Assert.Equal(0, bots[1].GetComponent<AudioSource>().PlayCount);
+        }
+
+        [Fact]
+        public void Props_FixedAtLevelStart_TimedOnTheirTimerUpToTheLimit()
+        {
+            // Level 1: a short belt on platform 1, a long belt and bananas (every 5 s, at most 2) on
+            // platform 2 (propData.json).
+            TestGame.Launch(3);
+            GameObject beltShort = Props(1, "ShortUp")[0];
+            GameObject beltLong = Props(2, "LongUp")[0];
+            Assert.Equal(new Vector3(6.5f, 0, -2), beltShort.transform.position);
+            Assert.Equal(new Vector3(-6.5f, 0, 24), beltLong.transform.position);
+            Assert.NotNull(beltShort.GetComponent<PropControl>());
+            Assert.NotNull(beltLong.GetComponent<PropControl>());
+
+            // The bananas' timer starts when the first figure arrives on platform 2.
+            TestGame.Command("click StartClick");
+            PlayerControl player = Player();
+            Give(player, 9);
+            TestGame.Frames(160);
+            Assert.Empty(Props(2, "Banana"));
+            WalkTo(player, 2);
+            TestGame.Frames(143);
+            Assert.Empty(Props(2, "Banana"));
+            TestGame.Frames(15);
+            Assert.Single(Props(2, "Banana"));
+            TestGame.Frames(150);
+            Assert.Equal(2, Props(2, "Banana").Count);
+            TestGame.Frames(300);
+            Assert.Equal(2, Props(2, "Banana").Count);
+        }
+
+        [Fact]
+        public void Banana_SlipDropsHalfTheBricks_SlidesForward_ThenMakesRoomForANewOne()
+        {
+            TestGame.Launch(3);
+            TestGame.Command("click StartClick");
+            PlayerControl player = Player();
+            Give(player, 9);
+            WalkTo(player, 2);
+            TestGame.Frames(340);
+            List<GameObject> bananas = Props(2, "Banana");
+            Assert.Equal(2, bananas.Count);
+            Give(player, 5 - player.GetBackpackLength(), 2);
+            Assert.Equal(5, player.GetBackpackLength());
+
+            // Facing the platform's middle, the player steps on a banana: a slide of 10 units/s
+            // that ends below 7 (about 4 units on), dropping half of the 5 bricks (3, grey).
+            GameObject banana = bananas[0];
+            float dir = banana.transform.position.z > 24 ? -1 : 1;
+            List<Brick> carried = Carried(player);
+            player.transform.eulerAngles = new Vector3(0, dir > 0 ? 0 : 180, 0);
+            player.transform.position = banana.transform.position;
+            float z = player.transform.position.z;
+            TestGame.Frames(30);
+            Assert.Equal(2, player.GetBackpackLength());
+            Assert.All(carried.GetRange(2, 3), b => Assert.Equal(0, b.colorID));
+            Assert.InRange((player.transform.position.z - z) * dir, 3.5f, 5f);
+            Assert.Equal(1, banana.GetComponent<AudioSource>().PlayCount);
+            Assert.True(banana == null);
+
+            // Below the limit again, the timer brings a new banana within 5 s.
+            TestGame.Frames(155);
+            Assert.Contains(Props(2, "Banana"), b => !bananas.Contains(b));
+        }
+
+        [Fact]
+        public void Belts_ShortLaunchesTheFigure_LongCarriesItWhileOnIt()
+        {
+            TestGame.Launch(3);
+            TestGame.Command("click StartClick");
+            PlayerControl player = Player();
+
+            // The short belt (at z = -2, facing +Z) throws the idle player forward at 8 units/s;
+            // it slides to a stop about 5 units on.
+            player.transform.position = new Vector3(6.5f, 0, -2);
+            TestGame.Frames(5);
+            Assert.InRange(player.transform.position.z, -1.2f, 0f);
+            TestGame.Frames(40);
+            float stop = player.transform.position.z;
+            Assert.InRange(stop, 2.5f, 4f);
+            TestGame.Frames(10);
+            Assert.Equal(stop, player.transform.position.z);
+            Assert.Equal(6.5f, player.transform.position.x, 3);
+
+            // The long belt (z 21 to 27) carries the idle player at 2.5 units/s until it is off.
+            player.transform.position = new Vector3(-6.5f, 0, 21.4f);
+            TestGame.Frames(30);
+            Assert.InRange(player.transform.position.z, 23.7f, 24.1f);
+            TestGame.Frames(90);
+            stop = player.transform.position.z;
+            Assert.InRange(stop, 27.3f, 27.5f);
+            TestGame.Frames(10);
+            Assert.Equal(stop, player.transform.position.z);
+        }
+
+        [Fact]
+        public void Bomb_TouchArmsIt_ThreeSecondsLaterBlowsUpFiguresInRange_PushesBodies_IsRemoved()
+        {
+            // Level 3 has a bomb every 6 s (at most 1) on platform 3, and short belts at x = +-6.5.
+            TestGame.Launch(3);
+            UserData save = new UserData();
+            save.curLevel = 2;
+            PlayerPrefs.SetString("UserDatas", JsonUtility.ToJson(save));
+            TestGame.Restart();
+            TestGame.Command("click StartClick");
+            PlayerControl player = Player();
+            AIControl bot = Bots()[0];
+            Give(player, 18);
+            Give(bot, 2);
+            WalkTo(player, 3);
+            for (int i = 0; i < 200 && Props(3, "Bomb").Count == 0; i++) TestGame.Frames(1);
+            TestGame.Frames(40);
+            GameObject bomb = Props(3, "Bomb")[0];
+            GameObject range = bomb.transform.Find("range").gameObject;
+            Give(player, 3, 3);
+            // Outward: towards the platform's side nearer the bomb, where a belt lies.
+            Vector3 outward = new Vector3(bomb.transform.position.x < 0 ? -1 : 1, 0, 0);
+
+            // Untouched, it waits however long a figure stands beside it.
+            player.transform.position = bomb.transform.position - outward;
+            TestGame.Frames(120);
+            Assert.False(range.activeSelf);
+
+            // A touch from outside arms it and pushes it inwards; 3 s later it goes off.
+            player.transform.position = bomb.transform.position + outward * 0.5f;
+            TestGame.Frames(1);
+            Assert.True(range.activeSelf);
+            TestGame.Frames(60);
+            player.transform.position = bomb.transform.position + outward;
+            TestGame.Frames(27);
+            bot.transform.position = bomb.transform.position - outward * 2.8f;
+            int bricks = player.GetBackpackLength();
+            int botBricks = bot.GetBackpackLength();
+            int vibrations = Handheld.VibrateCount;
+            List<Brick> carried = Carried(player);
+            for (int i = 0; i < 6 && player.GetBackpackLength() == bricks; i++) TestGame.Frames(1);
+
+            // In range: blown up, the bricks dropped grey, the phone vibrates.
+            Assert.Equal(0, player.GetBackpackLength());
+            Assert.All(carried, b => Assert.Equal(0, b.colorID));
+            Assert.Equal(vibrations + 1, Handheld.VibrateCount);
+            Assert.Equal(1, bomb.GetComponent<AudioSource>().PlayCount);
+            // Out of range but within the blast: pushed away, bricks kept.
+            Assert.Equal(botBricks, bot.GetBackpackLength());
+            Assert.True(Vector3.Dot(bot.GetComponent<Rigidbody>().velocity, -outward) > 2f);
+            TestGame.Frames(10);
+            Assert.True(player.transform.position.y > 1f);
+
+            // The bomb stays a second for the blast, then is gone.
+            Assert.True(bomb != null);
+            TestGame.Frames(25);
+            Assert.True(bomb == null);
+            Assert.Empty(Props(3, "Bomb"));
+        }
+
+        [Fact]
+        public void Bots_CollectTheirColour_LayStairs_RaceToTheFinish_ABotsWinIsTheLoss()
+        {
+            TestGame.Launch(3);
+            TestGame.Command("click StartClick");
+            Umeng.GA.Calls.Clear();
+            PlayerControl player = Player();
+            List<AIControl> bots = Bots();
+            TestGame.Frames(150);
+            foreach (AIControl bot in bots)
+            {
+                Assert.NotEmpty(Carried(bot));
+                Assert.All(Carried(bot), b => Assert.Equal(bot.colorID, b.colorID));
+            }
+
+            // The race runs until a bot finishes. The stairs are in the bots' colours (at least the
+            // winner's 3 bridges of 8); the player, idle, lays none.
+            for (int i = 0; i < 3000 && !player.GetIsOver(); i++) TestGame.Frames(1);
+            GameControl game = Object.FindObjectOfType<GameControl>();
+            List<string> colours = bots.ConvertAll(b => game.GetManColor(b.colorID).name + " (Instance)");
+            int laid = 0;
+            foreach (GameObject stair in GameObject.FindGameObjectsWithTag("Stair"))
+            {
+                MeshRenderer mr = stair.GetComponent<MeshRenderer>();
+                if (!mr.enabled) continue;
+                laid++;
+                Assert.Contains(mr.material.name, colours);
+            }
+            Assert.True(laid >= 24);
+
+            // A bot reached the finish: it dances on the top step, and 4 s later the lose page shows.
+            Vector3 top = GameObject.Find("plan_04").transform.position + new Vector3(0, 4.17f, 3);
+            Assert.Contains(bots, b => b.transform.position == top);
+            Assert.NotEqual(top, player.transform.position);
+            GameObject losePage = GameObject.Find("Canvas").transform.Find("losePage").gameObject;
+            TestGame.Frames(115);
+            Assert.False(losePage.activeSelf);
+            TestGame.Frames(10);
+            Assert.True(losePage.activeSelf);
+            Assert.False(GameObject.Find("Canvas").transform.Find("winPage").gameObject.activeSelf);
+            Assert.Equal(new List<string> { "FailLevel 1" }, Umeng.GA.Calls);
+        }
+
+        [Fact]
+        public void BotCrash_WithinThreeSecondsOfAKnock_HandsItsBricksToTheKnocker_LaterToNobody()
+        {
+            TestGame.Launch(3);
+            TestGame.Command("click StartClick");
+            PlayerControl player = Player();
+            List<AIControl> bots = Bots();
+            AIControl early = bots[0];
+            AIControl late = bots[1];
+            // The other two drop off the left edge at once, so that no bot knocks the late one.
+            bots[2].transform.position = new Vector3(-12.5f, 0, -8);
+            bots[3].transform.position = new Vector3(-12.5f, 0, -12);
+            Give(player, 2);
+
+            // Knocked on open ground: it lands, and its knocker is forgotten 3 s after the flight.
+            Meet(player, late, 4);
+            float knocked = Time.time;
+            Assert.True(late.transform.position.y > 0.1f);
+
+            // Knocked over the platform's right edge, it falls.
+            early.transform.position = new Vector3(9.4f, 0, -10);
+            player.transform.position = new Vector3(9f, 0, -10);
+            int mine = 0, theirs = 0;
+            for (int i = 0; i < 90 && !early.GetIsOver(); i++)
+            {
+                mine = Lying(1, player.colorID).Count;
+                theirs = Lying(1, early.colorID).Count;
+                TestGame.Frames(1);
+            }
+            Assert.True(early.GetIsOver());
+            Assert.Empty(Lying(1, early.colorID));
+            Assert.Equal(mine + theirs, Lying(1, player.colorID).Count);
+            Assert.True(theirs > 0);
+
+            // Falling 4.5 s after the knock, its bricks go to nobody: they leave the platform.
+            TestGame.Frames((int)((knocked + 4.5f - Time.time) * 30));
+            late.transform.position = new Vector3(-12.5f, 0, -10);
+            mine = Lying(1, player.colorID).Count;
+            for (int i = 0; i < 60 && !late.GetIsOver(); i++) TestGame.Frames(1);
+            TestGame.Frames(1);
+            Assert.True(late.GetIsOver());
+            Assert.Empty(Lying(1, late.colorID));
+            Assert.Equal(mine, Lying(1, player.colorID).Count);
+            Assert.False(GameObject.Find("Canvas").transform.Find("losePage").gameObject.activeSelf);
+        }
+    }
+}

@@ -1,0 +1,404 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Pointer = UnityEngine.InputSystem.Pointer;
+
+namespace Tests
+{
+    /// <summary>
+    /// The race: launch, start (plain and with the video bonus), steering, bricks, stairs, doors,
+    /// finish, catapult, falling off and the camera, on the placeholder scene (host/Scene.cs:
+    /// platforms along +Z, bridge lane point_3 at x = 0, stairs z 8..16, 32..40, 56..64).
+    /// </summary>
+    public class RaceTests
+    {
+        const int Red = 1; // a new save plays colour 1
+
+        static Transform Canvas => GameObject.Find("Canvas").transform;
+        static bool Shown(string page) => Canvas.Find(page).gameObject.activeSelf;
+        static string Label(string path) => Canvas.Find(path).GetComponent<Text>().text;
+        static Transform Rig => UnityEngine.Object.FindObjectOfType<CameraControl>().transform;
+        static GameControl Level => UnityEngine.Object.FindObjectOfType<GameControl>();
+
+        static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
+            Assert.True((expected - actual).magnitude <= tolerance, "expected " + expected + ", got " + actual);
+
+        static List<Transform> Figures()
+        {
+            Transform humans = GameObject.Find("humans").transform;
+            List<Transform> list = new List<Transform>();
+            for (int i = 0; i < humans.childCount; i++) list.Add(humans.GetChild(i));
+            return list;
+        }
+
+        /// <summary>A new user clicks Start; the bots are stopped where they stand.</summary>
+        static PlayerControl Race()
+        {
+            TestGame.Launch(1);
+            Umeng.GA.Calls.Clear();
+            TestGame.Command("click StartClick");
+            return Player(false);
+        }
+
+        /// <summary>The player; the bots run or stand still.</summary>
+        static PlayerControl Player(bool bots)
+        {
+            PlayerControl player = null;
+            foreach (Transform f in Figures())
+            {
+                if (f.GetComponent<AIControl>() != null) f.GetComponent<AIControl>().enabled = bots;
+                else player = f.GetComponent<PlayerControl>();
+            }
+            return player;
+        }
+
+        /// <summary>A rival's colour.</summary>
+        static int Other() => Figures().Find(f => f.GetComponent<AIControl>() != null).GetComponent<AIControl>().GetColorID();
+
+        /// <summary>The bricks lying on a platform with the given colour.</summary>
+        static List<Brick> Lying(string plan, int color)
+        {
+            Transform t = GameObject.Find(plan).transform;
+            List<Brick> list = new List<Brick>();
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Brick b = t.GetChild(i).GetComponent<Brick>();
+                if (b != null && b.colorID == color) list.Add(b);
+            }
+            return list;
+        }
+
+        /// <summary>The free brick spots of a platform (BrickPlan's private pool; nothing shows them).</summary>
+        static int Spots(string plan)
+        {
+            FieldInfo f = typeof(BrickPlan).GetField("posArr", BindingFlags.NonPublic | BindingFlags.Instance);
+            return ((List<Vector3>)f.GetValue(GameObject.Find(plan).GetComponent<BrickPlan>())).Count;
+        }
+
+        /// <summary>Stair n of the middle bridge (x = 0) of stage k.</summary>
+        static MeshRenderer Stair(int stage, int n) =>
+            Level.transform.Find("stage_" + stage + "/bridge/point_3/stair/stair_" + n).GetComponent<MeshRenderer>();
+
+        static void Lay(int stage, int n, int color)
+        {
+            Stair(stage, n).enabled = true;
+            Stair(stage, n).material = Level.GetManColor(color);
+        }
+
+        /// <summary>Puts the player on each of count bricks of its colour on platform 1.</summary>
+        static void Pick(PlayerControl p, int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                p.transform.position = Lying("brickPlan_1_1", Red)[0].transform.position;
+                TestGame.Frames(1);
+            }
+        }
+
+        /// <summary>Holds a 150 px drag up until the condition holds, then lets go.</summary>
+        static void WalkUntil(Func<bool> done)
+        {
+            Pointer.current.position.SetValue(new Vector2(540, 960));
+            Pointer.current.press.SetValue(1);
+            TestGame.Frames(1);
+            Pointer.current.position.SetValue(new Vector2(540, 1110));
+            for (int i = 0; i < 300 && !done(); i++) TestGame.Frames(1);
+            Pointer.current.press.SetValue(0);
+            TestGame.Frames(1);
+        }
+
+        [Fact]
+        public void Launch_ReadsData_BuildsLevelOne_ShowsStartPage()
+        {
+            TestGame.Launch(1);
+            Assert.False(PlayerPrefs.HasKey("UserDatas"));
+            Assert.True(Shown("startPage"));
+            Assert.Equal("0", Label("startPage/gold"));
+            Assert.Equal("1", Label("startPage/level"));
+
+            // Level 1 of levelData: scene game001 under sky "Sky 01".
+            Assert.Equal("game001(Clone)", Level.gameObject.name);
+            Assert.Equal("Sky 01", GameObject.Find("Main Camera").GetComponent<Skybox>().material.name);
+            Assert.Empty(Figures());
+
+            // Every platform has its BrickPlan. Platform 1's 14x14 grid loses the two front cells
+            // before each of the five bridges, whose rays meet the down door instead of the platform.
+            foreach (string plan in new[] { "brickPlan_1_1", "brickPlan_2_1", "brickPlan_3_1" })
+                Assert.NotNull(GameObject.Find(plan).GetComponent<BrickPlan>());
+            Assert.Equal(196 - 10, Spots("brickPlan_1_1"));
+
+            // The first change creates the save, over the defaults.
+            TestGame.Command("name Ann");
+            UserData saved = JsonUtility.FromJson<UserData>(PlayerPrefs.GetString("UserDatas"));
+            Assert.Equal(new object[] { "Ann", 0, 0, 1 }, new object[] { saved.name, saved.curLevel, saved.gold, saved.curColor });
+        }
+
+        [Fact]
+        public void StartClick_LaysBricks_PlacesFiveFigures_PlayerInTheMiddle()
+        {
+            PlayerControl p = Race();
+            Assert.False(Shown("startPage"));
+            Assert.Contains("StartLevel 1", Umeng.GA.Calls);
+
+            List<Transform> figures = Figures();
+            Assert.Equal(5, figures.Count);
+            HashSet<int> colors = new HashSet<int>();
+            foreach (Transform f in figures)
+            {
+                int c = f.GetComponent<HumanComponent>().GetColorID();
+                colors.Add(c);
+                Assert.Equal(20, Lying("brickPlan_1_1", c).Count);
+            }
+            Assert.Equal(5, colors.Count);
+
+            Assert.Same(p.transform, figures[2]);
+            Assert.Equal("Player", p.gameObject.tag);
+            Assert.Equal(Red, p.colorID);
+            Near(new Vector3(0, 0, -6.5f), p.transform.position);
+            Near(p.transform.position, Rig.position);
+        }
+
+        [Fact]
+        public void StartAd_PutsFiveBricksAtThePlayersSpot_AndStarts()
+        {
+            TestGame.Launch(1);
+            Umeng.Analytics.Calls.Clear();
+            TestGame.Command("click StartAd");
+            TestGame.Frames(4);
+            Assert.Equal(new[] { "Event 5xBox0", "Event 5xBox1" }, Umeng.Analytics.Calls);
+            Assert.False(Shown("startPage"));
+            PlayerControl p = Player(true);
+            Near(new Vector3(0, 0, -6.5f), p.transform.position);
+            // The player stands on the five and has picked them up; the 20 of the grid still lie there.
+            Assert.Equal(5, p.GetBackpackLength());
+            Assert.Equal(20, Lying("brickPlan_1_1", Red).Count);
+        }
+
+        [Fact]
+        public void Drag_SteersByDirection_SpeedByLength()
+        {
+            PlayerControl p = Race();
+            Vector3 at = p.transform.position;
+            Vector3 Moved() { Vector3 d = p.transform.position - at; at = p.transform.position; return d; }
+
+            // Ten frames of 1/30 s at 4.5 units/s times (length / 150 + 0.2), at most 1.
+            TestGame.Command("drag 0 60 10");
+            Near(new Vector3(0, 0, 0.9f), Moved());
+            TestGame.Command("drag 0 150 10");
+            Near(new Vector3(0, 0, 1.5f), Moved());
+            TestGame.Command("drag 0 400 10");
+            Near(new Vector3(0, 0, 1.5f), Moved());
+
+            TestGame.Command("drag 150 0 10");
+            Near(new Vector3(1.5f, 0, 0), Moved());
+            Assert.Equal(90f, p.transform.eulerAngles.y, 2);
+            TestGame.Command("drag -150 0 10");
+            Near(new Vector3(-1.5f, 0, 0), Moved());
+            Assert.Equal(270f, p.transform.eulerAngles.y, 2);
+
+            // Released, the figure stands still.
+            TestGame.Frames(5);
+            Near(Vector3.zero, Moved());
+        }
+
+        [Fact]
+        public void Bricks_OwnAndGreyArePicked_OtherColoursAreNot()
+        {
+            PlayerControl p = Race();
+            Brick red = Lying("brickPlan_1_1", Red)[0];
+            Vector3 spot = red.transform.position;
+            int spots = Spots("brickPlan_1_1");
+            p.transform.position = spot;
+            TestGame.Frames(1);
+            Assert.Equal(1, p.GetBackpackLength());
+            Assert.Same(p.transform.Find("backpack"), red.transform.parent);
+            Assert.Equal(spots + 1, Spots("brickPlan_1_1"));
+
+            // Another colour's brick under the player stays on the platform.
+            Brick brick = Lying("brickPlan_1_1", Other())[0];
+            brick.transform.position = spot;
+            TestGame.Frames(1);
+            Assert.Equal(1, p.GetBackpackLength());
+            Assert.Equal("brickPlan_1_1", brick.transform.parent.name);
+
+            // Thrown off (as in a knock-back) it lands grey; grey is anyone's, and takes the player's colour.
+            brick.ThrowBrick(0);
+            for (int i = 0; i < 60 && brick.isFly; i++) TestGame.Frames(1);
+            Assert.Equal(0, brick.colorID);
+            brick.transform.position = spot;
+            TestGame.Frames(1);
+            Assert.Equal(2, p.GetBackpackLength());
+            Assert.Equal(Red, brick.colorID);
+            Assert.Equal("red (Instance)", brick.transform.GetChild(0).GetComponent<MeshRenderer>().material.name);
+            Assert.Equal(spots + 1, Spots("brickPlan_1_1"));
+        }
+
+        [Fact]
+        public void Stairs_WalkingUpABridgeLaysThem_SpendingBricks_PlatformRefills()
+        {
+            PlayerControl p = Race();
+            Pick(p, 2);
+            Assert.Equal(18, Lying("brickPlan_1_1", Red).Count);
+            p.transform.position = new Vector3(0, 0, 7);
+            TestGame.Command("drag 0 150 40");
+
+            Assert.Equal(0, p.GetBackpackLength());
+            for (int n = 1; n <= 2; n++)
+            {
+                Assert.True(Stair(1, n).enabled);
+                Assert.Equal("red (Instance)", Stair(1, n).material.name);
+            }
+            Assert.False(Stair(1, 3).enabled);
+            Assert.Equal(20, Lying("brickPlan_1_1", Red).Count);
+            Assert.InRange(p.transform.position.z, 9f, 10f);
+        }
+
+        [Fact]
+        public void Stairs_OwnColourIsFree_OthersRepainted_NoBricksBlocksForwardUntilTurningBack()
+        {
+            PlayerControl p = Race();
+            Pick(p, 1);
+            Lay(1, 1, Red);
+            Lay(1, 2, Other());
+            p.transform.position = new Vector3(0, 0, 7);
+            TestGame.Command("drag 0 150 40");
+            Assert.Equal(0, p.GetBackpackLength());
+            Assert.Equal("red (Instance)", Stair(1, 1).material.name);
+            Assert.Equal("red (Instance)", Stair(1, 2).material.name);
+            Assert.False(Stair(1, 3).enabled);
+
+            // Blocked at stair 3: forward does nothing, sideways moves, backwards frees.
+            Vector3 at = p.transform.position;
+            Assert.InRange(at.z, 9f, 10f);
+            TestGame.Command("drag 0 150 10");
+            Near(at, p.transform.position);
+            TestGame.Command("drag 150 0 3");
+            Near(at + new Vector3(0.35f, 0, 0), p.transform.position);
+            TestGame.Command("drag 0 -150 10");
+            Assert.True(p.transform.position.z < at.z - 1f);
+        }
+
+        [Fact]
+        public void Bridges_DoorsLeadOn_FinishRanksOnThePodium_WinPageAfterFourSeconds()
+        {
+            PlayerControl p = Race();
+            for (int n = 1; n <= 8; n++) Lay(1, n, Red);
+            p.transform.position = new Vector3(0, 0, 7);
+            WalkUntil(() => p.transform.position.z > 17.5f);
+            // Through the up door onto platform 2: its bricks come for the player, platform 1's go.
+            Assert.Equal(15, Lying("brickPlan_2_1", Red).Count);
+            Assert.Empty(Lying("brickPlan_1_1", Red));
+
+            for (int n = 1; n <= 8; n++) { Lay(2, n, Red); Lay(3, n, Red); }
+            p.transform.position = new Vector3(0, 0, 31);
+            WalkUntil(() => p.transform.position.z > 41.5f);
+            Assert.Equal(10, Lying("brickPlan_3_1", Red).Count);
+
+            // Ranking by distance to the finisher, over the figures still racing.
+            List<Transform> bots = Figures();
+            bots.Remove(p.transform);
+            bots[0].position = new Vector3(3, 0, 50);
+            bots[1].position = new Vector3(-3, 0, 30);
+            bots[2].position = new Vector3(-3, 0, 55);
+            bots[2].GetComponent<HumanComponent>().SetIsOver(true);
+            Vector3 last = bots[3].position;
+            p.transform.position = new Vector3(0, 0, 55);
+            WalkUntil(() => p.isOver);
+
+            Near(new Vector3(0, 4.17f, 73), p.transform.position);
+            Near(new Vector3(-2.5f, 2.97f, 72), bots[0].position);
+            Near(new Vector3(2.5f, 2.4f, 72), bots[1].position);
+            Near(new Vector3(-3, 0, 55), bots[2].position);
+            Near(last, bots[3].position);
+            Assert.True(bots[3].GetComponent<HumanComponent>().GetIsOver());
+
+            TestGame.Frames(115);
+            Assert.False(Shown("winPage"));
+            TestGame.Frames(10);
+            Assert.True(Shown("winPage"));
+            Assert.Equal("100", Label("winPage/reward"));
+            Assert.Equal("0", Label("winPage/gold"));
+            Assert.Contains("FinishLevel 1", Umeng.GA.Calls);
+        }
+
+        [Fact]
+        public void Catapult_OnLevelTwo_ThrowsThePlayerOntoPlatformThree()
+        {
+            TestGame.Launch(1);
+            PlayerPrefs.SetString("UserDatas", JsonUtility.ToJson(new UserData { curLevel = 1 }));
+            TestGame.Restart();
+            TestGame.Command("click StartClick");
+            PlayerControl p = Player(false);
+            Assert.Equal("game002(Clone)", Level.gameObject.name);
+
+            for (int n = 1; n <= 8; n++) Lay(1, n, Red);
+            p.transform.position = new Vector3(0, 0, 7);
+            WalkUntil(() => p.transform.position.z > 17.5f);
+            p.transform.position = new Vector3(0, 0, 28);
+            TestGame.Command("drag 0 150 10");
+            Assert.True(p.transform.position.y > 1f);
+
+            TestGame.Frames(90);
+            Assert.InRange(p.transform.position.z, 40f, 56f);
+            Assert.Equal(0f, p.transform.position.y, 2);
+            Assert.False(p.isOver);
+            // Landed on platform 3, it is the player's platform: its bricks (some picked on the way).
+            Assert.Equal(10, Lying("brickPlan_3_1", Red).Count + p.GetBackpackLength());
+        }
+
+        [Fact]
+        public void FallingOffAPlatform_ShowsTheLosePageAtOnce()
+        {
+            PlayerControl p = Race();
+            p.transform.position = new Vector3(12, 0, 0);
+            for (int i = 0; i < 60 && p.transform.position.y >= -2f; i++) TestGame.Frames(1);
+            Assert.False(Shown("losePage"));
+            TestGame.Frames(1);
+            Assert.True(Shown("losePage"));
+            Assert.False(Shown("winPage"));
+            Assert.Contains("FailLevel 1", Umeng.GA.Calls);
+            Assert.All(Figures(), f => Assert.True(f.GetComponent<HumanComponent>().GetIsOver()));
+        }
+
+        [Fact]
+        public void Camera_Follows_PullsBackPast30Bricks_Shakes_PansToTheFinish()
+        {
+            PlayerControl p = Race();
+            Transform cam = Rig.GetChild(0);
+            p.transform.position = new Vector3(0, 0, -9);
+            TestGame.Command("drag 0 -150 5");
+            Near(p.transform.position, Rig.position);
+
+            BrickPlan plan = GameObject.Find("brickPlan_1_1").GetComponent<BrickPlan>();
+            for (int i = 0; i < 6; i++) plan.StartBuff(p.transform.position, Red);
+            TestGame.Frames(30);
+            Assert.Equal(30, p.GetBackpackLength());
+            Near(new Vector3(0, 10, -12), cam.localPosition);
+            plan.StartBuff(p.transform.position, Red);
+            TestGame.Frames(30);
+            Near(new Vector3(0, 10, -13), cam.localPosition);
+
+            // A knock shakes the camera right, then left, and it settles back in the middle.
+            Rig.GetComponent<CameraControl>().Shake();
+            float max = 0, min = 0;
+            for (int i = 0; i < 15; i++)
+            {
+                TestGame.Frames(1);
+                max = Math.Max(max, cam.localPosition.x);
+                min = Math.Min(min, cam.localPosition.x);
+            }
+            Assert.InRange(max, 1f, 2f);
+            Assert.InRange(min, -2f, -1f);
+            Near(new Vector3(0, 10, -13), cam.localPosition);
+
+            // At the finish the rig pans to platform 4 and the camera comes back in.
+            Level.GameOver(p.transform.position, true);
+            TestGame.Frames(40);
+            Near(GameObject.Find("plan_04").transform.position, Rig.position);
+            Near(new Vector3(0, 10, -12), cam.localPosition);
+        }
+    }
+}
