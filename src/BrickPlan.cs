@@ -264,8 +264,7 @@ public class BrickPlan : MonoBehaviour
         if (collisionId == 0 || !colorIDs.ContainsKey(collisionId)) { PlayerLeave(curColor); return; }
         colorIDs.Remove(curColor);
         int count = 0;
-        // The loop stops at i > 0, so child 0 is never looked at.
-        for (int i = transform.childCount - 1; i > 0; i--)
+        for (int i = transform.childCount - 1; i >= 0; i--)
         {
             if (transform.GetChild(i).CompareTag("Brick"))
             {

@@ -395,6 +395,11 @@ namespace Tests
             float knocked = Time.time;
             Assert.True(late.transform.position.y > 0.1f);
 
+            // Without the fixed belt the platform's first child is a brick: it changes owner too.
+            Transform plan = GameObject.Find("brickPlan_1_1").transform;
+            Object.DestroyImmediate(plan.GetChild(0).gameObject);
+            plan.GetChild(0).GetComponent<Brick>().ChangeOwner(early.colorID);
+
             // Knocked over the platform's right edge, it falls.
             early.transform.position = new Vector3(9.4f, 0, -10);
             player.transform.position = new Vector3(9f, 0, -10);
