@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
-
         /// <summary>How many times Play was called (the stand-in's own member).</summary>
         public int PlayCount;
 

@@ -81,17 +81,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        /// <summary>Calls the method of that name on every behaviour of this object.</summary>
-        public void SendMessage(string methodName, object value = null)
-        {
-            bool received = false;
-            foreach (Component c in components.ToArray())
-            {
-                if (c is MonoBehaviour b) received |= Engine.Call(b, methodName, value);
-            }
-            if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
         /// <summary>An active scene object of that name.</summary>
         public static GameObject Find(string name) => Engine.Find(name);
 

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: MonoBehaviour (scripts), coroutines and WaitForSeconds.
+// Stands in for the Unity engine: MonoBehaviour (scripts), coroutines.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -34,14 +34,6 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
-    public sealed class WaitForSeconds
-    {
-        internal readonly float seconds;
-
-        /// <summary>Waits in game time (Time.time).</summary>
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
     /// <summary>A running coroutine; Engine.Frame steps it once a frame after LateUpdate.</summary>
     public sealed class Coroutine
     {
@@ -49,7 +41,6 @@ namespace UnityEngine
         readonly IEnumerator routine;
         internal bool done;
         int stepFrame;
-        float resumeTime;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -57,8 +48,8 @@ namespace UnityEngine
             this.routine = routine;
         }
 
-        /// <summary>Due once a later frame has come and any WaitForSeconds has passed.</summary>
-        internal bool Due => Engine.frameCount > stepFrame && Time.time >= resumeTime;
+        /// <summary>Due once a later frame has come.</summary>
+        internal bool Due => Engine.frameCount > stepFrame;
 
         internal void Step()
         {
@@ -66,9 +57,7 @@ namespace UnityEngine
             if (!routine.MoveNext())
             {
                 done = true;
-                return;
             }
-            resumeTime = routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0f;
         }
     }
 }

@@ -32,9 +32,6 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public bool useGravity { get; set; } = true;
-        /// <summary>A kinematic body is not moved by the physics step.</summary>
-        public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1f;
         public RigidbodyConstraints constraints { get; set; }
         /// <summary>Set on a top in the last physics step.</summary>
         [NonSerialized] internal bool resting;
@@ -45,9 +42,9 @@ namespace UnityEngine
         {
             switch (mode)
             {
-                case ForceMode.Force: velocity += force / mass * Time.deltaTime; break;
+                // Every body has Unity's default mass of 1.
+                case ForceMode.Force:
                 case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
                 default: velocity += force; break;
             }
         }
@@ -302,7 +299,6 @@ namespace UnityEngine
         static void Move(Rigidbody body, float dt)
         {
             body.moved = false;
-            if (body.isKinematic) return;
             RigidbodyConstraints frozen = body.constraints;
             Vector3 v = body.velocity;
             if (body.resting)

@@ -64,9 +64,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 
     public class Skybox : Behaviour
@@ -87,10 +85,6 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-        public void SetBool(string name, bool value) { bools[name] = value; }
-
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
+        public void SetBool(string name, bool value) { }
     }
 }

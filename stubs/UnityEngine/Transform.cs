@@ -166,15 +166,9 @@ namespace UnityEngine
         /// <summary>Moves along the object's own axes.</summary>
         public void Translate(Vector3 translation) => position += rotation * translation;
 
-        /// <summary>Turns about the object's own axes.</summary>
-        public void Rotate(Vector3 eulers) => localRotation = localRot * Quaternion.Euler(eulers);
-
         public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
-
-        public int GetSiblingIndex() =>
-            parentTransform is not null ? parentTransform.children.IndexOf(this) : Engine.roots.IndexOf(gameObject);
 
         /// <summary>A child by name, or a descendant by a path such as "a/b"; inactive ones too.</summary>
         public Transform Find(string path)
