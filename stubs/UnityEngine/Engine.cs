@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -206,65 +207,24 @@ namespace UnityEngine
 
         // ---- finding ----
 
-        internal static GameObject Find(string name)
-        {
-            foreach (GameObject root in roots)
-            {
-                GameObject found = Find(root, name);
-                if (found != null) return found;
-            }
-            return null;
-        }
+        internal static GameObject Find(string name) => Active().FirstOrDefault(go => go.name == name);
 
-        static GameObject Find(GameObject go, string name)
+        internal static GameObject[] FindWithTag(string tag) => Active().Where(go => go.tag == tag).ToArray();
+
+        internal static Object FindObjectOfType(Type type) =>
+            Active().SelectMany(go => go.components).FirstOrDefault(type.IsInstanceOfType);
+
+        /// <summary>The active scene objects, depth first in child order.</summary>
+        static IEnumerable<GameObject> Active() => roots.SelectMany(Active);
+
+        static IEnumerable<GameObject> Active(GameObject go)
         {
-            if (!go.activeSelf) return null;
-            if (go.name == name) return go;
+            if (!go.activeSelf) yield break;
+            yield return go;
             foreach (Transform child in go.transform.children)
             {
-                GameObject found = Find(child.gameObject, name);
-                if (found != null) return found;
+                foreach (GameObject found in Active(child.gameObject)) yield return found;
             }
-            return null;
-        }
-
-        internal static GameObject[] FindWithTag(string tag)
-        {
-            List<GameObject> found = new List<GameObject>();
-            foreach (GameObject root in roots) FindWithTag(root, tag, found);
-            return found.ToArray();
-        }
-
-        static void FindWithTag(GameObject go, string tag, List<GameObject> found)
-        {
-            if (!go.activeSelf) return;
-            if (go.tag == tag) found.Add(go);
-            foreach (Transform child in go.transform.children) FindWithTag(child.gameObject, tag, found);
-        }
-
-        internal static Object FindObjectOfType(Type type)
-        {
-            foreach (GameObject root in roots)
-            {
-                Object found = FindObjectOfType(root, type);
-                if (found != null) return found;
-            }
-            return null;
-        }
-
-        static Object FindObjectOfType(GameObject go, Type type)
-        {
-            if (!go.activeSelf) return null;
-            foreach (Component c in go.components)
-            {
-                if (type.IsInstanceOfType(c)) return c;
-            }
-            foreach (Transform child in go.transform.children)
-            {
-                Object found = FindObjectOfType(child.gameObject, type);
-                if (found != null) return found;
-            }
-            return null;
         }
 
         // ---- destroying ----
