@@ -16,7 +16,6 @@ namespace Host
     public static class Program
     {
         const float frameTime = 1f / 30f;
-        static readonly string[] colorNames = { "gray", "red", "yellow", "blue", "green", "cyan", "orange", "pink", "purple" };
         static readonly string[] pages = { "startPage", "settingPage", "shopPage", "winPage", "losePage" };
 
         public static void Main()
@@ -231,7 +230,7 @@ namespace Host
                 Transform human = humans.GetChild(i);
                 HumanComponent hc = human.GetComponent<HumanComponent>();
                 Vector3 p = human.position;
-                sb.Append("figure ").Append(colorNames[hc.GetColorID()]).Append(" (").Append(hc.GetColorID()).Append(") ")
+                sb.Append("figure ").Append(Scene.colorNames[hc.GetColorID()]).Append(" (").Append(hc.GetColorID()).Append(") ")
                     .Append(human.GetComponent<PlayerControl>() != null ? "player" : "bot")
                     .Append(" at (").Append(F(p.x)).Append(", ").Append(F(p.y)).Append(", ").Append(F(p.z)).Append(")")
                     .Append(", bricks ").Append(hc.GetBackpackLength())
@@ -240,7 +239,7 @@ namespace Host
             }
 
             // 平台上的砖 (背包里的不算)
-            int[] lying = new int[colorNames.Length];
+            int[] lying = new int[Scene.colorNames.Length];
             foreach (GameObject brick in GameObject.FindGameObjectsWithTag("Brick"))
             {
                 if (brick.transform.parent.GetComponent<BrickPlan>() != null)
@@ -253,7 +252,7 @@ namespace Host
             {
                 if (lying[i] > 0)
                 {
-                    bricks += " " + colorNames[i] + " " + lying[i];
+                    bricks += " " + Scene.colorNames[i] + " " + lying[i];
                 }
             }
             sb.AppendLine("bricks on the platforms:" + (bricks == "" ? " none" : bricks));

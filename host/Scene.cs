@@ -40,7 +40,8 @@ namespace Host
 
         static readonly string[] elements = { "brick", "money", "book", "biscuits", "outlet", "phone", "dice", "box" };
         static readonly string[] colors = { "red", "yellow", "blue", "green", "cyan", "orange", "pink", "purple" };
-        static readonly string[] effects = { "gray", "red", "yellow", "blue", "green", "cyan", "orange", "pink", "purple" };
+        // 灰色加八种颜色, 下标就是颜色ID (砖的特效子物体也这样命名)
+        internal static readonly string[] colorNames = { "gray", "red", "yellow", "blue", "green", "cyan", "orange", "pink", "purple" };
         static readonly string[] skies = { "Sky 01", "Sky 02", "Sky 03", "Sky 04", "Sky 05", "Skybox" };
 
         // 平台前沿z (plan_01..plan_03), 宽20
@@ -161,7 +162,7 @@ namespace Host
             GameObject tuowei = Make("tuowei", brick.transform, Vector3.zero);
             tuowei.AddComponent<TrailRenderer>();
             tuowei.SetActive(false);
-            foreach (string e in effects)
+            foreach (string e in colorNames)
             {
                 GameObject effect = Make(e, brick.transform, Vector3.zero);
                 effect.AddComponent<ParticleSystem>();

@@ -49,10 +49,6 @@ public class AIControl : MonoBehaviour,HumanComponent
     Vector3 bridgePos = Vector3.zero;
     float upAngle;
     int tripNum;
-    void Start()
-    {
-        
-    }
     /// <summary>
     /// Must run before the first Update, like PlayerControl.InitHuman; a bot takes neither the
     /// camera nor an AudioListener.

@@ -10,8 +10,8 @@ public class Exploder : MonoBehaviour
     public float radius = 3f;
     public float force = 3f;
     /// <summary>
-    /// Started by name from PropControl. Figures in the bomb's range are already knocked back by
-    /// BlowUp; this adds the blast to everything else that can move, once per body.
+    /// Started by name from PropControl. The blast pushes every body within radius once, figures
+    /// (already knocked back by BlowUp when in the bomb's range) included.
     /// </summary>
     public IEnumerator explode()
     {

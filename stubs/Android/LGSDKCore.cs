@@ -61,10 +61,9 @@ namespace com.ss.union.game.sdk.core.debug
     public class DebugService
     {
         public const string Version = "stand-in-1.0";
-        public static int VersionShown;
         public static bool MusicPlaying;
 
-        public void showSdkVersion() { VersionShown++; Debug.Log("SDK version " + Version); }
+        public void showSdkVersion() { Debug.Log("SDK version " + Version); }
         public string getSdkVersion() { return Version; }
         public void playBackgroundMusic() { MusicPlaying = true; }
         public void stopBackgroundMusic() { MusicPlaying = false; }

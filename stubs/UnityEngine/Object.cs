@@ -28,14 +28,6 @@ namespace UnityEngine
             if (obj) Engine.DestroyNow(obj);
         }
 
-        /// <summary>Copies original (a GameObject: with its children and components) into the scene.</summary>
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            GameObject source = original is Component c ? c.gameObject : original as GameObject;
-            if (source == null) return (T)original.ShallowCopy();
-            return (T)Engine.Clone(original, null, true, source.transform.position, source.transform.rotation);
-        }
-
         /// <summary>The copy keeps the original's local position, rotation and scale under parent.</summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
             (T)Engine.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
@@ -49,14 +41,6 @@ namespace UnityEngine
 
         /// <summary>The first such component on an active scene object, in hierarchy order.</summary>
         public static T FindObjectOfType<T>() where T : Object => Engine.FindObjectOfType(typeof(T)) as T;
-
-        Object ShallowCopy()
-        {
-            Object copy = (Object)MemberwiseClone();
-            copy.id = ++lastId;
-            copy.objectName = objectName + "(Clone)";
-            return copy;
-        }
 
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
 

@@ -57,18 +57,7 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
 
         /// <summary>The Rigidbody on this object or the nearest one above it.</summary>
-        public Rigidbody attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody body = t.GetComponent<Rigidbody>();
-                    if (body != null) return body;
-                }
-                return null;
-            }
-        }
+        public Rigidbody attachedRigidbody => Physics.AttachedBody(transform);
 
         internal abstract Vector3 BoxCenter { get; }
         internal abstract Vector3 BoxSize { get; }
@@ -122,7 +111,6 @@ namespace UnityEngine
 
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
         public ContactPoint[] contacts { get; }
     }
 
@@ -142,8 +130,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -188,11 +174,11 @@ namespace UnityEngine
         static float[] keys = new float[256];
 
         /// <summary>The nearest collider box the ray enters (triggers included); none when it starts inside.</summary>
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = new RaycastHit();
             Gather();
-            float best = maxDistance;
+            float best = float.PositiveInfinity;
             bool hit = false;
             Vector3 o = ray.origin, d = ray.direction;
             for (int i = 0; i < entryCount; i++)
@@ -206,8 +192,6 @@ namespace UnityEngine
                 best = enter;
                 hit = true;
                 hitInfo.collider = e.collider;
-                hitInfo.distance = enter;
-                hitInfo.point = o + d * enter;
             }
             return hit;
         }
@@ -258,8 +242,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>attachedRigidbody without Unity's null comparisons, for the per-frame pass.</summary>
-        static Rigidbody AttachedBody(Transform t)
+        /// <summary>The Rigidbody on t's object or the nearest one above it.</summary>
+        internal static Rigidbody AttachedBody(Transform t)
         {
             for (; t is not null; t = t.parent)
             {

@@ -72,11 +72,7 @@ namespace UnityEngine
         /// <summary>A vector through the world matrix without its origin (scale included).</summary>
         Vector3 Direction(Vector3 v) => axisX * v.x + axisY * v.y + axisZ * v.z;
 
-        public Transform parent
-        {
-            get { return parentTransform; }
-            set { SetParent(value, true); }
-        }
+        public Transform parent => parentTransform;
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 

@@ -25,6 +25,7 @@ namespace FenvaDex.Union
         {
             if (_lgAbsCoreBase != null)
             {
+                UnityDispatcher.Init();
                 _lgAbsCoreBase.Init(initCallback);
             }
             else

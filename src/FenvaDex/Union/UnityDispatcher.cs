@@ -15,14 +15,22 @@ namespace FenvaDex.Union
         private static UnityDispatcher _instance;
 
         /// <summary>
-        /// 投递任务到主线程。派发器不存在（或场景已清空）时先创建。
+        /// 在主线程上创建派发器（SDK 初始化时调用，早于任何回调）。
         /// </summary>
-        public static void PostTask(Action task)
+        public static void Init()
         {
             if (_instance == null)
             {
                 _instance = new GameObject("UnityDispatcher").AddComponent<UnityDispatcher>();
             }
+        }
+
+        /// <summary>
+        /// 投递任务到主线程。场景清空后派发器不在时先重建。
+        /// </summary>
+        public static void PostTask(Action task)
+        {
+            Init();
             lock (_lock)
             {
                 _tasks.Add(task);
