@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
 
 namespace Tests
@@ -10,51 +9,6 @@ namespace Tests
     /// </summary>
     public class RaceEventTests
     {
-        static PlayerControl Player()
-        {
-            return Object.FindObjectOfType<PlayerControl>();
-        }
-
-        static List<AIControl> Bots()
-        {
-            List<AIControl> bots = new List<AIControl>();
-            Transform humans = GameObject.Find("humans").transform;
-            for (int i = 0; i < humans.childCount; i++)
-            {
-                AIControl bot = humans.GetChild(i).GetComponent<AIControl>();
-                if (bot != null) bots.Add(bot);
-            }
-            return bots;
-        }
-
-        static Transform Plan(int k)
-        {
-            return GameObject.Find("brickPlan_" + k + "_1").transform;
-        }
-
-        /// <summary>The bricks of a colour lying on platform k (not carried).</summary>
-        static List<Brick> Lying(int k, int colorId)
-        {
-            List<Brick> list = new List<Brick>();
-            Transform plan = Plan(k);
-            for (int i = 0; i < plan.childCount; i++)
-            {
-                Brick brick = plan.GetChild(i).GetComponent<Brick>();
-                if (brick != null && brick.colorID == colorId) list.Add(brick);
-            }
-            return list;
-        }
-
-        /// <summary>Gives a figure bricks by putting it on bricks of its colour, one a frame.</summary>
-        static void Give(HumanComponent figure, int count, int k = 1)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                figure.GetMyTransform().position = Lying(k, figure.GetColorID())[0].transform.position;
-                TestGame.Frames(1);
-            }
-        }
-
         /// <summary>
         /// Puts the bot at (x, 0, -10), behind the brick grid, and the player touching it 0.3 to its
         /// right; runs two frames.
@@ -66,26 +20,11 @@ namespace Tests
             TestGame.Frames(2);
         }
 
-        /// <summary>
-        /// Drags straight up (the middle lane: bricks, bridge, door) until the player's bricks appear on
-        /// platform k, that is until it has arrived there; then lets go.
-        /// </summary>
-        static void WalkTo(PlayerControl player, int k)
-        {
-            Pointer.current.position.SetValue(new Vector2(540, 960));
-            Pointer.current.press.SetValue(1);
-            TestGame.Frames(1);
-            Pointer.current.position.SetValue(new Vector2(540, 1160));
-            for (int i = 0; i < 900 && Lying(k, player.colorID).Count == 0; i++) TestGame.Frames(1);
-            Pointer.current.press.SetValue(0);
-            TestGame.Frames(1);
-        }
-
         /// <summary>The props of a kind (by tag) lying on platform k.</summary>
         static List<GameObject> Props(int k, string tag)
         {
             List<GameObject> list = new List<GameObject>();
-            Transform plan = Plan(k);
+            Transform plan = TestGame.Plan(k);
             for (int i = 0; i < plan.childCount; i++)
             {
                 if (plan.GetChild(i).CompareTag(tag)) list.Add(plan.GetChild(i).gameObject);
@@ -106,10 +45,10 @@ namespace Tests
         {
             TestGame.Launch(3);
             TestGame.Command("click StartClick");
-            PlayerControl player = Player();
-            AIControl bot = Bots()[0];
-            Give(player, 2);
-            Give(bot, 4);
+            PlayerControl player = TestGame.Player;
+            AIControl bot = TestGame.Bots()[0];
+            TestGame.Give(player, 2);
+            TestGame.Give(bot, 4);
             Assert.Equal(2, player.GetBackpackLength());
             Assert.Equal(4, bot.GetBackpackLength());
             List<Brick> dropped = Carried(player);
@@ -132,7 +71,7 @@ namespace Tests
 
             // Once landed, a grey brick is anyone's: the bot takes it and it turns the bot's colour.
             TestGame.Frames(50);
-            Brick grey = dropped.Find(b => b != null && b.transform.parent == Plan(1));
+            Brick grey = dropped.Find(b => b != null && b.transform.parent == TestGame.Plan(1));
             bot.transform.position = grey.transform.position;
             TestGame.Frames(1);
             Assert.Equal(5, bot.GetBackpackLength());
@@ -148,14 +87,14 @@ namespace Tests
             TestGame.Command("click SettingClick 1");
             TestGame.Command("click SettingBack");
             TestGame.Command("click StartClick");
-            PlayerControl player = Player();
-            List<AIControl> bots = Bots();
+            PlayerControl player = TestGame.Player;
+            List<AIControl> bots = TestGame.Bots();
             Transform cam = Object.FindObjectOfType<CameraControl>().transform.GetChild(0);
             int vibrations = Handheld.VibrateCount;
-            Give(player, 2);
-            Give(bots[0], 2);
-            Give(bots[1], 1);
-            Give(bots[2], 4);
+            TestGame.Give(player, 2);
+            TestGame.Give(bots[0], 2);
+            TestGame.Give(bots[1], 1);
+            TestGame.Give(bots[2], 4);
 
             // Equal stacks: nobody is knocked back.
             Meet(player, bots[0], -6);
@@ -194,11 +133,12 @@ namespace Tests
 
             // The bananas' timer starts when the first figure arrives on platform 2.
             TestGame.Command("click StartClick");
-            PlayerControl player = Player();
-            Give(player, 9);
+            PlayerControl player = TestGame.Player;
+            TestGame.Give(player, 9);
             TestGame.Frames(160);
             Assert.Empty(Props(2, "Banana"));
-            WalkTo(player, 2);
+            // Up the middle lane (bricks, bridge, door) until its bricks appear on platform 2: arrived.
+            TestGame.WalkUntil(() => TestGame.Lying(2, player.colorID).Count > 0);
             TestGame.Frames(143);
             Assert.Empty(Props(2, "Banana"));
             TestGame.Frames(15);
@@ -214,13 +154,13 @@ namespace Tests
         {
             TestGame.Launch(3);
             TestGame.Command("click StartClick");
-            PlayerControl player = Player();
-            Give(player, 9);
-            WalkTo(player, 2);
+            PlayerControl player = TestGame.Player;
+            TestGame.Give(player, 9);
+            TestGame.WalkUntil(() => TestGame.Lying(2, player.colorID).Count > 0);
             TestGame.Frames(340);
             List<GameObject> bananas = Props(2, "Banana");
             Assert.Equal(2, bananas.Count);
-            Give(player, 5 - player.GetBackpackLength(), 2);
+            TestGame.Give(player, 5 - player.GetBackpackLength(), 2);
             Assert.Equal(5, player.GetBackpackLength());
 
             // Facing the platform's middle, the player steps on a banana: a slide of 10 units/s
@@ -248,7 +188,7 @@ namespace Tests
         {
             TestGame.Launch(3);
             TestGame.Command("click StartClick");
-            PlayerControl player = Player();
+            PlayerControl player = TestGame.Player;
 
             // The short belt (at z = -2, facing +Z) throws the idle player forward at 8 units/s;
             // it slides to a stop about 5 units on.
@@ -277,22 +217,18 @@ namespace Tests
         public void Bomb_TouchArmsIt_ThreeSecondsLaterBlowsUpFiguresInRange_PushesBodies_IsRemoved()
         {
             // Level 3 has a bomb every 6 s (at most 1) on platform 3, and short belts at x = +-6.5.
-            TestGame.Launch(3);
-            UserData save = new UserData();
-            save.curLevel = 2;
-            PlayerPrefs.SetString("UserDatas", JsonUtility.ToJson(save));
-            TestGame.Restart();
+            TestGame.LaunchWith(d => d.curLevel = 2, 3);
             TestGame.Command("click StartClick");
-            PlayerControl player = Player();
-            AIControl bot = Bots()[0];
-            Give(player, 18);
-            Give(bot, 2);
-            WalkTo(player, 3);
+            PlayerControl player = TestGame.Player;
+            AIControl bot = TestGame.Bots()[0];
+            TestGame.Give(player, 18);
+            TestGame.Give(bot, 2);
+            TestGame.WalkUntil(() => TestGame.Lying(3, player.colorID).Count > 0);
             for (int i = 0; i < 200 && Props(3, "Bomb").Count == 0; i++) TestGame.Frames(1);
             TestGame.Frames(40);
             GameObject bomb = Props(3, "Bomb")[0];
             GameObject range = bomb.transform.Find("range").gameObject;
-            Give(player, 3, 3);
+            TestGame.Give(player, 3, 3);
             // Outward: towards the platform's side nearer the bomb, where a belt lies.
             Vector3 outward = new Vector3(bomb.transform.position.x < 0 ? -1 : 1, 0, 0);
 
@@ -339,8 +275,8 @@ namespace Tests
             TestGame.Launch(3);
             TestGame.Command("click StartClick");
             Umeng.GA.Calls.Clear();
-            PlayerControl player = Player();
-            List<AIControl> bots = Bots();
+            PlayerControl player = TestGame.Player;
+            List<AIControl> bots = TestGame.Bots();
             TestGame.Frames(150);
             foreach (AIControl bot in bots)
             {
@@ -351,7 +287,7 @@ namespace Tests
             // The race runs until a bot finishes. The stairs are in the bots' colours (at least the
             // winner's 3 bridges of 8); the player, idle, lays none.
             for (int i = 0; i < 3000 && !player.GetIsOver(); i++) TestGame.Frames(1);
-            GameControl game = Object.FindObjectOfType<GameControl>();
+            GameControl game = TestGame.Level;
             List<string> colours = bots.ConvertAll(b => game.GetManColor(b.colorID).name + " (Instance)");
             int laid = 0;
             foreach (GameObject stair in GameObject.FindGameObjectsWithTag("Stair"))
@@ -367,12 +303,11 @@ namespace Tests
             Vector3 top = GameObject.Find("plan_04").transform.position + new Vector3(0, 4.17f, 3);
             Assert.Contains(bots, b => b.transform.position == top);
             Assert.NotEqual(top, player.transform.position);
-            GameObject losePage = GameObject.Find("Canvas").transform.Find("losePage").gameObject;
             TestGame.Frames(115);
-            Assert.False(losePage.activeSelf);
+            Assert.False(TestGame.Shown("losePage"));
             TestGame.Frames(10);
-            Assert.True(losePage.activeSelf);
-            Assert.False(GameObject.Find("Canvas").transform.Find("winPage").gameObject.activeSelf);
+            Assert.True(TestGame.Shown("losePage"));
+            Assert.False(TestGame.Shown("winPage"));
             Assert.Equal(new List<string> { "FailLevel 1" }, Umeng.GA.Calls);
         }
 
@@ -381,14 +316,14 @@ namespace Tests
         {
             TestGame.Launch(3);
             TestGame.Command("click StartClick");
-            PlayerControl player = Player();
-            List<AIControl> bots = Bots();
+            PlayerControl player = TestGame.Player;
+            List<AIControl> bots = TestGame.Bots();
             AIControl early = bots[0];
             AIControl late = bots[1];
             // The other two drop off the left edge at once, so that no bot knocks the late one.
             bots[2].transform.position = new Vector3(-12.5f, 0, -8);
             bots[3].transform.position = new Vector3(-12.5f, 0, -12);
-            Give(player, 2);
+            TestGame.Give(player, 2);
 
             // Knocked on open ground: it lands, and its knocker is forgotten 3 s after the flight.
             Meet(player, late, 4);
@@ -396,7 +331,7 @@ namespace Tests
             Assert.True(late.transform.position.y > 0.1f);
 
             // Without the fixed belt the platform's first child is a brick: it changes owner too.
-            Transform plan = GameObject.Find("brickPlan_1_1").transform;
+            Transform plan = TestGame.Plan(1);
             Object.DestroyImmediate(plan.GetChild(0).gameObject);
             plan.GetChild(0).GetComponent<Brick>().ChangeOwner(early.colorID);
 
@@ -406,25 +341,25 @@ namespace Tests
             int mine = 0, theirs = 0;
             for (int i = 0; i < 90 && !early.GetIsOver(); i++)
             {
-                mine = Lying(1, player.colorID).Count;
-                theirs = Lying(1, early.colorID).Count;
+                mine = TestGame.Lying(1, player.colorID).Count;
+                theirs = TestGame.Lying(1, early.colorID).Count;
                 TestGame.Frames(1);
             }
             Assert.True(early.GetIsOver());
-            Assert.Empty(Lying(1, early.colorID));
-            Assert.Equal(mine + theirs, Lying(1, player.colorID).Count);
+            Assert.Empty(TestGame.Lying(1, early.colorID));
+            Assert.Equal(mine + theirs, TestGame.Lying(1, player.colorID).Count);
             Assert.True(theirs > 0);
 
             // Falling 4.5 s after the knock, its bricks go to nobody: they leave the platform.
             TestGame.Frames((int)((knocked + 4.5f - Time.time) * 30));
             late.transform.position = new Vector3(-12.5f, 0, -10);
-            mine = Lying(1, player.colorID).Count;
+            mine = TestGame.Lying(1, player.colorID).Count;
             for (int i = 0; i < 60 && !late.GetIsOver(); i++) TestGame.Frames(1);
             TestGame.Frames(1);
             Assert.True(late.GetIsOver());
-            Assert.Empty(Lying(1, late.colorID));
-            Assert.Equal(mine, Lying(1, player.colorID).Count);
-            Assert.False(GameObject.Find("Canvas").transform.Find("losePage").gameObject.activeSelf);
+            Assert.Empty(TestGame.Lying(1, late.colorID));
+            Assert.Equal(mine, TestGame.Lying(1, player.colorID).Count);
+            Assert.False(TestGame.Shown("losePage"));
         }
     }
 }

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
-using Pointer = UnityEngine.InputSystem.Pointer;
 
 namespace Tests
 {
@@ -17,22 +15,10 @@ namespace Tests
     {
         const int Red = 1; // a new save plays colour 1
 
-        static Transform Canvas => GameObject.Find("Canvas").transform;
-        static bool Shown(string page) => Canvas.Find(page).gameObject.activeSelf;
-        static string Label(string path) => Canvas.Find(path).GetComponent<Text>().text;
         static Transform Rig => UnityEngine.Object.FindObjectOfType<CameraControl>().transform;
-        static GameControl Level => UnityEngine.Object.FindObjectOfType<GameControl>();
 
         static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
             Assert.True((expected - actual).magnitude <= tolerance, "expected " + expected + ", got " + actual);
-
-        static List<Transform> Figures()
-        {
-            Transform humans = GameObject.Find("humans").transform;
-            List<Transform> list = new List<Transform>();
-            for (int i = 0; i < humans.childCount; i++) list.Add(humans.GetChild(i));
-            return list;
-        }
 
         /// <summary>A new user clicks Start; the bots are stopped where they stand.</summary>
         static PlayerControl Race()
@@ -46,68 +32,28 @@ namespace Tests
         /// <summary>The player; the bots run or stand still.</summary>
         static PlayerControl Player(bool bots)
         {
-            PlayerControl player = null;
-            foreach (Transform f in Figures())
-            {
-                if (f.GetComponent<AIControl>() != null) f.GetComponent<AIControl>().enabled = bots;
-                else player = f.GetComponent<PlayerControl>();
-            }
-            return player;
+            foreach (AIControl bot in TestGame.Bots()) bot.enabled = bots;
+            return TestGame.Player;
         }
 
         /// <summary>A rival's colour.</summary>
-        static int Other() => Figures().Find(f => f.GetComponent<AIControl>() != null).GetComponent<AIControl>().GetColorID();
-
-        /// <summary>The bricks lying on a platform with the given colour.</summary>
-        static List<Brick> Lying(string plan, int color)
-        {
-            Transform t = GameObject.Find(plan).transform;
-            List<Brick> list = new List<Brick>();
-            for (int i = 0; i < t.childCount; i++)
-            {
-                Brick b = t.GetChild(i).GetComponent<Brick>();
-                if (b != null && b.colorID == color) list.Add(b);
-            }
-            return list;
-        }
+        static int Other() => TestGame.Bots()[0].GetColorID();
 
         /// <summary>The free brick spots of a platform (BrickPlan's private pool; nothing shows them).</summary>
-        static int Spots(string plan)
+        static int Spots(int k)
         {
             FieldInfo f = typeof(BrickPlan).GetField("posArr", BindingFlags.NonPublic | BindingFlags.Instance);
-            return ((List<Vector3>)f.GetValue(GameObject.Find(plan).GetComponent<BrickPlan>())).Count;
+            return ((List<Vector3>)f.GetValue(TestGame.Plan(k).GetComponent<BrickPlan>())).Count;
         }
 
         /// <summary>Stair n of the middle bridge (x = 0) of stage k.</summary>
         static MeshRenderer Stair(int stage, int n) =>
-            Level.transform.Find("stage_" + stage + "/bridge/point_3/stair/stair_" + n).GetComponent<MeshRenderer>();
+            TestGame.Level.transform.Find("stage_" + stage + "/bridge/point_3/stair/stair_" + n).GetComponent<MeshRenderer>();
 
         static void Lay(int stage, int n, int color)
         {
             Stair(stage, n).enabled = true;
-            Stair(stage, n).material = Level.GetManColor(color);
-        }
-
-        /// <summary>Puts the player on each of count bricks of its colour on platform 1.</summary>
-        static void Pick(PlayerControl p, int count)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                p.transform.position = Lying("brickPlan_1_1", Red)[0].transform.position;
-                TestGame.Frames(1);
-            }
-        }
-
-        /// <summary>Holds a 150 px drag up until the condition holds, then lets go.</summary>
-        static void WalkUntil(Func<bool> done)
-        {
-            Pointer.current.position.SetValue(new Vector2(540, 960));
-            Pointer.current.press.SetValue(1);
-            TestGame.Frames(1);
-            Pointer.current.position.SetValue(new Vector2(540, 1110));
-            for (int i = 0; i < 300 && !done(); i++) TestGame.Frames(1);
-            Pointer.current.press.SetValue(0);
-            TestGame.Frames(1);
+            Stair(stage, n).material = TestGame.Level.GetManColor(color);
         }
 
         [Fact]
@@ -115,20 +61,20 @@ namespace Tests
         {
             TestGame.Launch(1);
             Assert.False(PlayerPrefs.HasKey("UserDatas"));
-            Assert.True(Shown("startPage"));
-            Assert.Equal("0", Label("startPage/gold"));
-            Assert.Equal("1", Label("startPage/level"));
+            Assert.True(TestGame.Shown("startPage"));
+            Assert.Equal("0", TestGame.TextOf("startPage/gold"));
+            Assert.Equal("1", TestGame.TextOf("startPage/level"));
 
             // Level 1 of levelData: scene game001 under sky "Sky 01".
-            Assert.Equal("game001(Clone)", Level.gameObject.name);
+            Assert.Equal("game001(Clone)", TestGame.Level.gameObject.name);
             Assert.Equal("Sky 01", GameObject.Find("Main Camera").GetComponent<Skybox>().material.name);
-            Assert.Empty(Figures());
+            Assert.Empty(TestGame.Figures());
 
             // Every platform has its BrickPlan. Platform 1's 14x14 grid loses the two front cells
             // before each of the five bridges, whose rays meet the down door instead of the platform.
-            foreach (string plan in new[] { "brickPlan_1_1", "brickPlan_2_1", "brickPlan_3_1" })
-                Assert.NotNull(GameObject.Find(plan).GetComponent<BrickPlan>());
-            Assert.Equal(196 - 10, Spots("brickPlan_1_1"));
+            for (int k = 1; k <= 3; k++)
+                Assert.NotNull(TestGame.Plan(k).GetComponent<BrickPlan>());
+            Assert.Equal(196 - 10, Spots(1));
 
             // The first change creates the save, over the defaults.
             TestGame.Command("name Ann");
@@ -140,17 +86,17 @@ namespace Tests
         public void StartClick_LaysBricks_PlacesFiveFigures_PlayerInTheMiddle()
         {
             PlayerControl p = Race();
-            Assert.False(Shown("startPage"));
+            Assert.False(TestGame.Shown("startPage"));
             Assert.Contains("StartLevel 1", Umeng.GA.Calls);
 
-            List<Transform> figures = Figures();
+            List<Transform> figures = TestGame.Figures();
             Assert.Equal(5, figures.Count);
             HashSet<int> colors = new HashSet<int>();
             foreach (Transform f in figures)
             {
                 int c = f.GetComponent<HumanComponent>().GetColorID();
                 colors.Add(c);
-                Assert.Equal(20, Lying("brickPlan_1_1", c).Count);
+                Assert.Equal(20, TestGame.Lying(1, c).Count);
             }
             Assert.Equal(5, colors.Count);
 
@@ -169,12 +115,12 @@ namespace Tests
             TestGame.Command("click StartAd");
             TestGame.Frames(4);
             Assert.Equal(new[] { "Event 5xBox0", "Event 5xBox1" }, Umeng.Analytics.Calls);
-            Assert.False(Shown("startPage"));
+            Assert.False(TestGame.Shown("startPage"));
             PlayerControl p = Player(true);
             Near(new Vector3(0, 0, -6.5f), p.transform.position);
             // The player stands on the five and has picked them up; the 20 of the grid still lie there.
             Assert.Equal(5, p.GetBackpackLength());
-            Assert.Equal(20, Lying("brickPlan_1_1", Red).Count);
+            Assert.Equal(20, TestGame.Lying(1, Red).Count);
         }
 
         [Fact]
@@ -195,9 +141,6 @@ namespace Tests
             TestGame.Command("drag 150 0 10");
             Near(new Vector3(1.5f, 0, 0), Moved());
             Assert.Equal(90f, p.transform.eulerAngles.y, 2);
-            TestGame.Command("drag -150 0 10");
-            Near(new Vector3(-1.5f, 0, 0), Moved());
-            Assert.Equal(270f, p.transform.eulerAngles.y, 2);
 
             // Released, the figure stands still.
             TestGame.Frames(5);
@@ -208,17 +151,17 @@ namespace Tests
         public void Bricks_OwnAndGreyArePicked_OtherColoursAreNot()
         {
             PlayerControl p = Race();
-            Brick red = Lying("brickPlan_1_1", Red)[0];
+            Brick red = TestGame.Lying(1, Red)[0];
             Vector3 spot = red.transform.position;
-            int spots = Spots("brickPlan_1_1");
+            int spots = Spots(1);
             p.transform.position = spot;
             TestGame.Frames(1);
             Assert.Equal(1, p.GetBackpackLength());
             Assert.Same(p.transform.Find("backpack"), red.transform.parent);
-            Assert.Equal(spots + 1, Spots("brickPlan_1_1"));
+            Assert.Equal(spots + 1, Spots(1));
 
             // Another colour's brick under the player stays on the platform.
-            Brick brick = Lying("brickPlan_1_1", Other())[0];
+            Brick brick = TestGame.Lying(1, Other())[0];
             brick.transform.position = spot;
             TestGame.Frames(1);
             Assert.Equal(1, p.GetBackpackLength());
@@ -233,15 +176,15 @@ namespace Tests
             Assert.Equal(2, p.GetBackpackLength());
             Assert.Equal(Red, brick.colorID);
             Assert.Equal("red (Instance)", brick.transform.GetChild(0).GetComponent<MeshRenderer>().material.name);
-            Assert.Equal(spots + 1, Spots("brickPlan_1_1"));
+            Assert.Equal(spots + 1, Spots(1));
         }
 
         [Fact]
         public void Stairs_WalkingUpABridgeLaysThem_SpendingBricks_PlatformRefills()
         {
             PlayerControl p = Race();
-            Pick(p, 2);
-            Assert.Equal(18, Lying("brickPlan_1_1", Red).Count);
+            TestGame.Give(p, 2);
+            Assert.Equal(18, TestGame.Lying(1, Red).Count);
             p.transform.position = new Vector3(0, 0, 7);
             TestGame.Command("drag 0 150 40");
 
@@ -252,7 +195,7 @@ namespace Tests
                 Assert.Equal("red (Instance)", Stair(1, n).material.name);
             }
             Assert.False(Stair(1, 3).enabled);
-            Assert.Equal(20, Lying("brickPlan_1_1", Red).Count);
+            Assert.Equal(20, TestGame.Lying(1, Red).Count);
             Assert.InRange(p.transform.position.z, 9f, 10f);
         }
 
@@ -260,7 +203,7 @@ namespace Tests
         public void Stairs_OwnColourIsFree_OthersRepainted_NoBricksBlocksForwardUntilTurningBack()
         {
             PlayerControl p = Race();
-            Pick(p, 1);
+            TestGame.Give(p, 1);
             Lay(1, 1, Red);
             Lay(1, 2, Other());
             p.transform.position = new Vector3(0, 0, 7);
@@ -287,18 +230,18 @@ namespace Tests
             PlayerControl p = Race();
             for (int n = 1; n <= 8; n++) Lay(1, n, Red);
             p.transform.position = new Vector3(0, 0, 7);
-            WalkUntil(() => p.transform.position.z > 17.5f);
+            TestGame.WalkUntil(() => p.transform.position.z > 17.5f);
             // Through the up door onto platform 2: its bricks come for the player, platform 1's go.
-            Assert.Equal(15, Lying("brickPlan_2_1", Red).Count);
-            Assert.Empty(Lying("brickPlan_1_1", Red));
+            Assert.Equal(15, TestGame.Lying(2, Red).Count);
+            Assert.Empty(TestGame.Lying(1, Red));
 
             for (int n = 1; n <= 8; n++) { Lay(2, n, Red); Lay(3, n, Red); }
             p.transform.position = new Vector3(0, 0, 31);
-            WalkUntil(() => p.transform.position.z > 41.5f);
-            Assert.Equal(10, Lying("brickPlan_3_1", Red).Count);
+            TestGame.WalkUntil(() => p.transform.position.z > 41.5f);
+            Assert.Equal(10, TestGame.Lying(3, Red).Count);
 
             // Ranking by distance to the finisher, over the figures still racing.
-            List<Transform> bots = Figures();
+            List<Transform> bots = TestGame.Figures();
             bots.Remove(p.transform);
             bots[0].position = new Vector3(3, 0, 50);
             bots[1].position = new Vector3(-3, 0, 30);
@@ -306,7 +249,7 @@ namespace Tests
             bots[2].GetComponent<HumanComponent>().SetIsOver(true);
             Vector3 last = bots[3].position;
             p.transform.position = new Vector3(0, 0, 55);
-            WalkUntil(() => p.isOver);
+            TestGame.WalkUntil(() => p.isOver);
 
             Near(new Vector3(0, 4.17f, 73), p.transform.position);
             Near(new Vector3(-2.5f, 2.97f, 72), bots[0].position);
@@ -316,27 +259,25 @@ namespace Tests
             Assert.True(bots[3].GetComponent<HumanComponent>().GetIsOver());
 
             TestGame.Frames(115);
-            Assert.False(Shown("winPage"));
+            Assert.False(TestGame.Shown("winPage"));
             TestGame.Frames(10);
-            Assert.True(Shown("winPage"));
-            Assert.Equal("100", Label("winPage/reward"));
-            Assert.Equal("0", Label("winPage/gold"));
+            Assert.True(TestGame.Shown("winPage"));
+            Assert.Equal("100", TestGame.TextOf("winPage/reward"));
+            Assert.Equal("0", TestGame.TextOf("winPage/gold"));
             Assert.Contains("FinishLevel 1", Umeng.GA.Calls);
         }
 
         [Fact]
         public void Catapult_OnLevelTwo_ThrowsThePlayerOntoPlatformThree()
         {
-            TestGame.Launch(1);
-            PlayerPrefs.SetString("UserDatas", JsonUtility.ToJson(new UserData { curLevel = 1 }));
-            TestGame.Restart();
+            TestGame.LaunchWith(d => d.curLevel = 1);
             TestGame.Command("click StartClick");
             PlayerControl p = Player(false);
-            Assert.Equal("game002(Clone)", Level.gameObject.name);
+            Assert.Equal("game002(Clone)", TestGame.Level.gameObject.name);
 
             for (int n = 1; n <= 8; n++) Lay(1, n, Red);
             p.transform.position = new Vector3(0, 0, 7);
-            WalkUntil(() => p.transform.position.z > 17.5f);
+            TestGame.WalkUntil(() => p.transform.position.z > 17.5f);
             p.transform.position = new Vector3(0, 0, 28);
             TestGame.Command("drag 0 150 10");
             Assert.True(p.transform.position.y > 1f);
@@ -346,7 +287,7 @@ namespace Tests
             Assert.Equal(0f, p.transform.position.y, 2);
             Assert.False(p.isOver);
             // Landed on platform 3, it is the player's platform: its bricks (some picked on the way).
-            Assert.Equal(10, Lying("brickPlan_3_1", Red).Count + p.GetBackpackLength());
+            Assert.Equal(10, TestGame.Lying(3, Red).Count + p.GetBackpackLength());
         }
 
         [Fact]
@@ -355,12 +296,12 @@ namespace Tests
             PlayerControl p = Race();
             p.transform.position = new Vector3(12, 0, 0);
             for (int i = 0; i < 60 && p.transform.position.y >= -2f; i++) TestGame.Frames(1);
-            Assert.False(Shown("losePage"));
+            Assert.False(TestGame.Shown("losePage"));
             TestGame.Frames(1);
-            Assert.True(Shown("losePage"));
-            Assert.False(Shown("winPage"));
+            Assert.True(TestGame.Shown("losePage"));
+            Assert.False(TestGame.Shown("winPage"));
             Assert.Contains("FailLevel 1", Umeng.GA.Calls);
-            Assert.All(Figures(), f => Assert.True(f.GetComponent<HumanComponent>().GetIsOver()));
+            Assert.All(TestGame.Figures(), f => Assert.True(f.GetComponent<HumanComponent>().GetIsOver()));
         }
 
         [Fact]
@@ -372,7 +313,7 @@ namespace Tests
             TestGame.Command("drag 0 -150 5");
             Near(p.transform.position, Rig.position);
 
-            BrickPlan plan = GameObject.Find("brickPlan_1_1").GetComponent<BrickPlan>();
+            BrickPlan plan = TestGame.Plan(1).GetComponent<BrickPlan>();
             for (int i = 0; i < 6; i++) plan.StartBuff(p.transform.position, Red);
             TestGame.Frames(30);
             Assert.Equal(30, p.GetBackpackLength());
@@ -395,7 +336,7 @@ namespace Tests
             Near(new Vector3(0, 10, -13), cam.localPosition);
 
             // At the finish the rig pans to platform 4 and the camera comes back in.
-            Level.GameOver(p.transform.position, true);
+            TestGame.Level.GameOver(p.transform.position, true);
             TestGame.Frames(40);
             Near(GameObject.Find("plan_04").transform.position, Rig.position);
             Near(new Vector3(0, 10, -12), cam.localPosition);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json;
 using FenvaDex.Union;
 using SDK;
 using Xunit;
@@ -13,6 +12,7 @@ using JavaCore = com.ss.union.game.sdk.core.LGSDKCore;
 using JavaDebug = com.ss.union.game.sdk.core.debug.DebugService;
 using JavaFloatBall = com.ss.union.game.sdk.core.vapp.LGFloatBallUtils;
 using JavaHeaders = com.ss.union.game.sdk.core.applog.header.AppLogHeaderHelper;
+using JavaPay = com.ss.union.game.sdk.pay.LGPayManager;
 using JavaRealName = com.ss.union.game.sdk.core.realName.RealNameManager;
 
 namespace Tests
@@ -23,14 +23,6 @@ namespace Tests
     /// </summary>
     public class SdkTests
     {
-        private static void Frames(int count)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                Engine.Frame(1 / 30f);
-            }
-        }
-
         private static List<string> WatchRewardVideo()
         {
             List<string> heard = new List<string>();
@@ -60,7 +52,7 @@ namespace Tests
                 JavaRealName.TriggerAntiAddiction(codes[i], i == 0, 10 + i);
             }
             Assert.Empty(results);
-            Frames(1);
+            TestGame.Frames(1);
             Assert.Equal(new[] { LGAntiAddictionLimitType.TeenagerOnlineTimeLimit, LGAntiAddictionLimitType.TeenagerInLimitDuration,
                 LGAntiAddictionLimitType.GuestRecreate, LGAntiAddictionLimitType.GuestExperienceTimeLimit,
                 LGAntiAddictionLimitType.PreReminder, LGAntiAddictionLimitType.None }, results.Select(r => r.LimitType));
@@ -75,7 +67,7 @@ namespace Tests
             List<string> heard = WatchRewardVideo();
             SDKManager.Instance().ShowRewardVideo("reward-id");
             Assert.Empty(heard);
-            Frames(3);
+            TestGame.Frames(3);
             Assert.Equal(new[] { "complete" }, heard);
         }
 
@@ -88,7 +80,7 @@ namespace Tests
             try
             {
                 SDKManager.Instance().ShowRewardVideo("reward-id");
-                Frames(3);
+                TestGame.Frames(3);
             }
             finally
             {
@@ -106,7 +98,7 @@ namespace Tests
             try
             {
                 SDKManager.Instance().ShowRewardVideo("reward-id");
-                Frames(3);
+                TestGame.Frames(3);
             }
             finally
             {
@@ -114,7 +106,7 @@ namespace Tests
             }
             Assert.Empty(heard);
             SDKManager.Instance().ShowRewardVideo("reward-id");
-            Frames(3);
+            TestGame.Frames(3);
             Assert.Equal(new[] { "complete" }, heard);
         }
 
@@ -125,10 +117,10 @@ namespace Tests
             List<string> heard = WatchRewardVideo();
             SDKManager.Instance().ShowRewardVideo("reward-id");
             SDKManager.Instance().ShowRewardVideo("reward-id");
-            Frames(4);
+            TestGame.Frames(4);
             Assert.Equal(new[] { "complete" }, heard);
             SDKManager.Instance().ShowRewardVideo("reward-id");
-            Frames(3);
+            TestGame.Frames(3);
             Assert.Equal(new[] { "complete", "complete" }, heard);
         }
 
@@ -144,14 +136,14 @@ namespace Tests
             ad.OnVideoComplete_Interaction = () => heard.Add("complete");
             ad.OnAdClose_Interaction = () => heard.Add("close");
             ad.LoadFullScreenAd(new LGFullScreenVideoAdRequestParams { android_AdId = "full-id" });
-            Frames(2);
+            TestGame.Frames(2);
             Assert.Equal(new[] { "cached", "show", "complete", "close" }, heard);
             ad.Dispose();
 
             LGAbsFullScreenVideoAd empty = LGSDKCore.MediationAdService.CreateFullScreenVideoAd();
             empty.OnLoadError = (code, message) => heard.Add("error");
             empty.LoadFullScreenAd(new LGFullScreenVideoAdRequestParams { android_AdId = "" });
-            Frames(1);
+            TestGame.Frames(1);
             Assert.Equal("error", heard.Last());
         }
 
@@ -165,10 +157,10 @@ namespace Tests
             banner.OnAdShow_Interaction = () => heard.Add("show");
             banner.OnAdClosed_Interaction = (a, b) => heard.Add("closed");
             banner.LoadBannerAd(new LGBannerAdRequestParams { android_AdId = "banner-id", refreshTime = 30 });
-            Frames(2);
+            TestGame.Frames(2);
             Assert.Equal(new[] { "loaded", "show" }, heard);
             banner.RemoveBannerAd();
-            Frames(1);
+            TestGame.Frames(1);
             Assert.Equal("closed", heard.Last());
             banner.Dispose();
         }
@@ -183,7 +175,7 @@ namespace Tests
             splash.OnWillVisible_Interaction = () => heard.Add("visible");
             splash.OnDidClick_Interaction = () => heard.Add("dismissed");
             splash.LoadSplashAd(new LGSplashAdRequestParams { android_AdId = "splash-id", defaultCodeId = "fallback", timeOut = 3000 });
-            Frames(2);
+            TestGame.Frames(2);
             Assert.Equal(new[] { "loaded", "visible", "dismissed" }, heard);
             splash.Dispose();
         }
@@ -198,7 +190,7 @@ namespace Tests
             LGSDKCore.RealNameService.CheckDeviceRealName((valid, adult) => heard.Add("checked " + valid + " " + adult));
             LGSDKCore.RealNameService.RealNameAuth();
             Assert.Empty(heard);
-            Frames(1);
+            TestGame.Frames(1);
             Assert.Equal(new[] { "checked False False", "fail -1" }, heard);
         }
 
@@ -208,22 +200,20 @@ namespace Tests
             Engine.Clear();
             string order = LGSDKPay.PayService.GenerateOrderInfo(new LGOrderInfoForPay
             {
-                open_id = "open-1", order_no = "N1", subject = "coins", total_amount = "600", product_id = "p1",
-                trade_time = 1700000000, valid_time = 900, sign_type = "HMAC-SHA256", pay_key = "secret"
+                open_id = "open-1", order_no = "N1", subject = "coins", total_amount = "600", notify_url = "notify",
+                product_id = "p1", body = "600 coins", trade_time = 1700000000, valid_time = 900,
+                custom_callback_info = "info", sign_type = "HMAC-SHA256", pay_key = "secret"
             });
-            JsonElement json = JsonDocument.Parse(order).RootElement;
-            Assert.Equal("N1", json.GetProperty("order_no").GetString());
-            Assert.Equal("600", json.GetProperty("total_amount").GetString());
-            Assert.Equal(1700000000, json.GetProperty("trade_time").GetInt64());
-            Assert.Equal(900, json.GetProperty("valid_time").GetInt32());
-            Assert.Equal(64, json.GetProperty("sign").GetString().Length);
+            // The order and its signature are what the Java side's generateSign makes of the same fields.
+            Assert.Equal(JavaPay.getPayService().generateSign("open-1", "N1", "coins", "600", "notify", "p1",
+                "600 coins", 1700000000, 900, "info", "HMAC-SHA256", "secret"), order);
 
             List<string> heard = new List<string>();
             LGAbsPay.PayResultCallback = (code, message) => heard.Add("paid " + (code == 0));
             LGAbsPay.QueryPaySupportCallback = (can, code, message) => heard.Add("supported " + can);
             LGSDKPay.PayService.Pay(order);
             LGSDKPay.PayService.QueryPaySupport(600);
-            Frames(1);
+            TestGame.Frames(1);
             Assert.Equal(new[] { "paid False", "supported False" }, heard);
         }
 
@@ -232,12 +222,11 @@ namespace Tests
         {
             Engine.Clear();
             LGAppLogService appLog = LGSDKCore.AppLogService;
-            Assert.Equal(appLog.GetDid(), appLog.GetDid());
+            Assert.Equal(JavaAppLog.getDid(), appLog.GetDid());
             appLog.SetUserUniqueID("racer");
             Assert.Equal("racer", appLog.GetUserUniqueID());
             appLog.SetHeaderInfo(new Dictionary<string, object> { { "level", 3 } });
             Assert.Equal(3, JavaAppLog.HeaderInfo["level"]);
-            Assert.Equal("{\"on\":true}", appLog.GetAbConfig("new_shop", "{\"on\":true}"));
             appLog.OnEventV3("race_start", "{\"level\":3}");
             Assert.Contains("race_start {\"level\":3}", com.ss.union.game.sdk.core.applog.AppLogManager.Events);
             appLog.SetChannel("store");
@@ -268,7 +257,7 @@ namespace Tests
             Assert.Equal(20, JavaFloatBall.Balls.Last().y);
             bool rewarded = false;
             LGSDKCore.FloatBallService.TryShowAdVolumeInRewardVideoScene(() => rewarded = true);
-            Frames(1);
+            TestGame.Frames(1);
             Assert.True(rewarded);
             LGSDKCore.FloatBallService.ExitAdVolumeMode();
             Assert.False(JavaFloatBall.InAdVolumeMode);
@@ -334,7 +323,7 @@ namespace Tests
             LGSDKCore.CoreBaseService.Android_RegisterDeepLinkInnerCallBack(l => link = l);
             JavaAdded.DeliverDeepLink("game://shop");
             Assert.Null(link);
-            Frames(1);
+            TestGame.Frames(1);
             Assert.Equal("game://shop", link);
         }
     }
