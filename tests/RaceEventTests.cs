@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -126,13 +127,25 @@ namespace Tests
             TestGame.Launch(3);
             GameObject beltShort = Props(1, "ShortUp")[0];
             GameObject beltLong = Props(2, "LongUp")[0];
-            Assert.Equal(new Vector3(6.5f, 0, -2), beltShort.transform.position);
+            Assert.Equal(new Vector3(8.5f, 0, -2), beltShort.transform.position);
             Assert.Equal(new Vector3(-6.5f, 0, 24), beltLong.transform.position);
             Assert.NotNull(beltShort.GetComponent<PropControl>());
             Assert.NotNull(beltLong.GetComponent<PropControl>());
 
+            // No brick spot lies under a belt, so a bot going for a brick is not thrown on the way.
+            FieldInfo pool = typeof(BrickPlan).GetField("posArr", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (GameObject belt in new[] { beltShort, beltLong })
+            {
+                Vector3 size = belt.GetComponent<BoxCollider>().size;
+                Assert.DoesNotContain((List<Vector3>)pool.GetValue(belt.transform.parent.GetComponent<BrickPlan>()), spot =>
+                    Mathf.Abs(spot.x - belt.transform.position.x) < size.x / 2 + 0.25f &&
+                    Mathf.Abs(spot.z - belt.transform.position.z) < size.z / 2 + 0.15f);
+            }
+
             // The bananas' timer starts when the first figure arrives on platform 2.
             TestGame.Command("click StartClick");
+            // The bots stand still, so none takes a banana.
+            foreach (AIControl bot in TestGame.Bots()) bot.enabled = false;
             PlayerControl player = TestGame.Player;
             TestGame.Give(player, 9);
             TestGame.Frames(160);
@@ -192,7 +205,7 @@ namespace Tests
 
             // The short belt (at z = -2, facing +Z) throws the idle player forward at 8 units/s;
             // it slides to a stop about 5 units on.
-            player.transform.position = new Vector3(6.5f, 0, -2);
+            player.transform.position = new Vector3(8.5f, 0, -2);
             TestGame.Frames(5);
             Assert.InRange(player.transform.position.z, -1.2f, 0f);
             TestGame.Frames(40);
@@ -200,7 +213,7 @@ namespace Tests
             Assert.InRange(stop, 2.5f, 4f);
             TestGame.Frames(10);
             Assert.Equal(stop, player.transform.position.z);
-            Assert.Equal(6.5f, player.transform.position.x, 3);
+            Assert.Equal(8.5f, player.transform.position.x, 3);
 
             // The long belt (z 21 to 27) carries the idle player at 2.5 units/s until it is off.
             player.transform.position = new Vector3(-6.5f, 0, 21.4f);
@@ -246,7 +259,7 @@ namespace Tests
             TestGame.Frames(27);
             bot.transform.position = bomb.transform.position - outward * 2.8f;
             int bricks = player.GetBackpackLength();
-            int botBricks = bot.GetBackpackLength();
+            List<Brick> botCarried = Carried(bot);
             int vibrations = Handheld.VibrateCount;
             List<Brick> carried = Carried(player);
             for (int i = 0; i < 6 && player.GetBackpackLength() == bricks; i++) TestGame.Frames(1);
@@ -257,7 +270,7 @@ namespace Tests
             Assert.Equal(vibrations + 1, Handheld.VibrateCount);
             Assert.Equal(1, bomb.GetComponent<AudioSource>().PlayCount);
             // Out of range but within the blast: pushed away, bricks kept.
-            Assert.Equal(botBricks, bot.GetBackpackLength());
+            Assert.All(botCarried, b => Assert.Equal(bot.transform.Find("backpack"), b.transform.parent));
             Assert.True(Vector3.Dot(bot.GetComponent<Rigidbody>().velocity, -outward) > 2f);
             TestGame.Frames(10);
             Assert.True(player.transform.position.y > 1f);
