@@ -58,6 +58,11 @@ namespace Host
                     Click(parts[1], parts.Length > 2 ? parts[2] : null, output);
                     break;
                 case "name":
+                    if (!Open("startPage"))
+                    {
+                        output.WriteLine("nothing on screen has the name field");
+                        break;
+                    }
                     string text = line.Trim().Substring(4).Trim();
                     InputField input = GameObject.Find("Canvas").transform.Find("startPage/InputName").GetComponent<InputField>();
                     input.text = text;
@@ -84,12 +89,34 @@ namespace Host
             }
         }
 
+        // 按钮所在的页; null: 天空盒演示的控件, 一直在屏幕上
+        static readonly Dictionary<string, string> buttonPages = new Dictionary<string, string>
+        {
+            { "StartClick", "startPage" }, { "StartAd", "startPage" }, { "ShowShop", "startPage" }, { "ShowSetting", "startPage" },
+            { "WinBack", "winPage" }, { "WinAd", "winPage" },
+            { "LoseBack", "losePage" }, { "LoseAd", "losePage" },
+            { "ShowList", "shopPage" }, { "ItemClick", "shopPage" }, { "ShopBuy", "shopPage" }, { "AdBuy", "shopPage" }, { "ShopBack", "shopPage" },
+            { "SettingClick", "settingPage" }, { "ClickContinue", "settingPage" }, { "SettingBack", "settingPage" },
+            { "OnClick", null }, { "ToggleCloudsRotation", null }, { "OnValueChanged", null },
+        };
+
+        static bool Open(string page)
+        {
+            return GameObject.Find("Canvas").transform.Find(page).gameObject.activeSelf;
+        }
+
         /// <summary>
-        /// Calls the public method of the first active behaviour that has it, as a button or a
-        /// slider would, then runs one frame.
+        /// Presses a button of the open page (or a skybox control): calls the public method of the
+        /// first active behaviour that has it, as the button or slider would, then runs one frame.
         /// </summary>
         static void Click(string method, string number, TextWriter output)
         {
+            string page;
+            if (!buttonPages.TryGetValue(method, out page) || (page != null && !Open(page)))
+            {
+                output.WriteLine("nothing on screen has that button: " + method);
+                return;
+            }
             int argCount = number == null ? 0 : 1;
             foreach (MonoBehaviour behaviour in Behaviours())
             {
@@ -117,7 +144,7 @@ namespace Host
                     return;
                 }
             }
-            output.WriteLine("nothing to click: " + method);
+            output.WriteLine("nothing on screen has that button: " + method);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -132,6 +133,28 @@ namespace Tests
             Assert.Equal("0", TestGame.TextOf("startPage/gold"));
             Assert.Equal(new[] { "Event SkipLv0", "Event SkipLv1" }, Umeng.Analytics.Calls);
             Assert.Equal("game002(Clone)", TestGame.Level.gameObject.name);
+        }
+
+        [Fact]
+        public void Click_DuringTheRace_ReachesNoPageButton_NoFrameRuns()
+        {
+            UIControl ui = TestGame.Launch();
+            TestGame.Command("click StartClick");
+            GameControl level = TestGame.Level;
+            float time = Time.time;
+            StringWriter output = new StringWriter();
+            Host.Program.Command("click StartClick", output);
+            Host.Program.Command("click WinAd", output);
+            Host.Program.Command("name Bob", output);
+            Assert.Equal("nothing on screen has that button: StartClick\nnothing on screen has that button: WinAd\n"
+                + "nothing on screen has the name field\n", output.ToString().Replace("\r", ""));
+            Assert.Equal(time, Time.time);
+            TestGame.Frames(30);
+            Assert.Equal(0, ui.GetGold());
+            Assert.Equal("", ui.GetName());
+            Assert.True(level == TestGame.Level);
+            Assert.Equal(5, TestGame.Figures().Count);
+            Assert.False(TestGame.Shown("startPage") || TestGame.Shown("winPage"));
         }
 
         [Fact]
