@@ -9,10 +9,12 @@
 //   (0, 0, 49); the figures start at z = -6.5 (sceneData PlayerPos).
 //   Bridges: five a gap at x = -6, -3, 0, 3, 6, each eight stairs of one unit (z 8..16, 32..40,
 //   56..64); DoorDown at the bridge start, DoorUp_1 at its end, a rail on each side.
-//   Borders flush with the ground along the platforms' edges; between the bridge heads the
-//   platform's front edge is a wall (IsWall) holding a border.
+//   Borders along the platforms' edges and the rails are solid walls standing on the ground,
+//   higher (5) than a knock-back throws a figure; between the bridge heads the platform's front
+//   edge is a wall (IsWall) holding a border.
 //   game002 has no bridges from plan_02 to plan_03: a Catapult across plan_02 at z = 29.5 (where
-//   brickPlan_2_1 is) throws the figures to plan_03.
+//   brickPlan_2_1 is) throws the figures over the gap's borders, as high as a figure (1.6), to
+//   plan_03.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -50,6 +52,10 @@ namespace Host
         static readonly float[] lanes = { -6f, -3f, 0f, 3f, 6f };
         const int stairCount = 8;
         const float stairWidth = 1.5f;
+        // 边/墙/栏杆高过击退: 击退把人脚抛到3.9高 (炸弹冲量10, 飞时重力9.81加3)
+        const float wallHeight = 5f;
+        // 弹射台前后的边只和人一样高 (人的胶囊高1.6), 弹射的人从上面飞过
+        const float figureHeight = 1.6f;
 
         /// <summary>
         /// The scene's top objects in the order they were made; the host looks for buttons under
@@ -320,8 +326,8 @@ namespace Host
             SideBorders(level, 24f, 16f);
             SideBorders(level, 48f, 16f);
             SideBorders(level, 70f, 12f);
-            Border(level.transform, "border_back", new Vector3(0, 0, -14.1f), new Vector3(planWidth, 1f, 0.2f));
-            Border(level.transform, "border_end", new Vector3(0, 0, 76.1f), new Vector3(planWidth, 1f, 0.2f));
+            Border(level.transform, "border_back", new Vector3(0, 0, -14.1f), new Vector3(planWidth, wallHeight, 0.2f));
+            Border(level.transform, "border_end", new Vector3(0, 0, 76.1f), new Vector3(planWidth, wallHeight, 0.2f));
 
             for (int k = 0; k < 3; k++)
             {
@@ -334,8 +340,8 @@ namespace Host
                     Make("bridge", stage.transform, Vector3.zero);
                     GameObject cat = Make("Catapult", stage.transform, new Vector3(0, 0, 29.5f), "Catapult");
                     Box(cat, new Vector3(0, -0.05f, 0), new Vector3(12f, 0.1f, 1f), false);
-                    Border(stage.transform, "border_front", new Vector3(0, 0, zEnd + 0.1f), new Vector3(planWidth, 1f, 0.2f));
-                    Border(stage.transform, "border_back", new Vector3(0, 0, zEnd + 7.9f), new Vector3(planWidth, 1f, 0.2f));
+                    Border(stage.transform, "border_front", new Vector3(0, 0, zEnd + 0.1f), new Vector3(planWidth, figureHeight, 0.2f));
+                    Border(stage.transform, "border_back", new Vector3(0, 0, zEnd + 7.9f), new Vector3(planWidth, figureHeight, 0.2f));
                     continue;
                 }
 
@@ -354,8 +360,8 @@ namespace Host
                     float cx = (gaps[g] + gaps[g + 1]) / 2f;
                     float w = gaps[g + 1] - gaps[g];
                     GameObject wall = Make("wall_" + (g / 2 + 1), stage.transform, new Vector3(cx, 0, zEnd + 0.1f), "IsWall");
-                    Border(wall.transform, "border", Vector3.zero, new Vector3(w, 1f, 0.2f));
-                    Border(stage.transform, "border_" + (g / 2 + 1), new Vector3(cx, 0, zEnd + 7.9f), new Vector3(w, 1f, 0.2f));
+                    Border(wall.transform, "border", Vector3.zero, new Vector3(w, wallHeight, 0.2f));
+                    Border(stage.transform, "border_" + (g / 2 + 1), new Vector3(cx, 0, zEnd + 7.9f), new Vector3(w, wallHeight, 0.2f));
                 }
             }
             return level;
@@ -370,8 +376,8 @@ namespace Host
 
         static void SideBorders(GameObject level, float z, float depth)
         {
-            Border(level.transform, "border_left", new Vector3(-planWidth / 2f - 0.1f, 0, z), new Vector3(0.2f, 1f, depth));
-            Border(level.transform, "border_right", new Vector3(planWidth / 2f + 0.1f, 0, z), new Vector3(0.2f, 1f, depth));
+            Border(level.transform, "border_left", new Vector3(-planWidth / 2f - 0.1f, 0, z), new Vector3(0.2f, wallHeight, depth));
+            Border(level.transform, "border_right", new Vector3(planWidth / 2f + 0.1f, 0, z), new Vector3(0.2f, wallHeight, depth));
         }
 
         /// <summary>
@@ -419,18 +425,20 @@ namespace Host
             up.transform.localEulerAngles = new Vector3(0, 180, 0);
             Box(up, new Vector3(0, 1f, 0), new Vector3(stairWidth, 2f, 1f), true);
 
-            Border(point.transform, "rail_left", new Vector3(-stairWidth / 2f - 0.05f, 0, stairCount / 2f), new Vector3(0.1f, 1f, stairCount));
-            Border(point.transform, "rail_right", new Vector3(stairWidth / 2f + 0.05f, 0, stairCount / 2f), new Vector3(0.1f, 1f, stairCount));
+            Border(point.transform, "rail_left", new Vector3(-stairWidth / 2f - 0.05f, 0, stairCount / 2f), new Vector3(0.1f, wallHeight, stairCount));
+            Border(point.transform, "rail_right", new Vector3(stairWidth / 2f + 0.05f, 0, stairCount / 2f), new Vector3(0.1f, wallHeight, stairCount));
         }
 
         /// <summary>
-        /// A border's top is flush with the ground, so the point where a figure meets it (the middle
-        /// of the boxes' overlap) is at the figure's feet and points straight at the border.
+        /// A border is a solid wall standing on the ground, size.y high, so walking, sliding and
+        /// knock-backs do not take a figure through or over it. The point where a figure meets it
+        /// (the point of the boxes' overlap nearest the figure's position) is on its face at the
+        /// figure's feet and points straight at the border.
         /// </summary>
         static void Border(Transform parent, string name, Vector3 pos, Vector3 size)
         {
             GameObject border = Make(name, parent, pos, "Border");
-            Box(border, new Vector3(0, -size.y / 2f, 0), size, false);
+            Box(border, new Vector3(0, size.y / 2f, 0), size, false);
         }
         #endregion
 

@@ -119,6 +119,61 @@ namespace Tests
         }
 
         [Fact]
+        public void KnockBack_AgainAsItComesDown_LandsShrunk_StandsOnThePlatformAgain()
+        {
+            TestGame.Launch(3);
+            TestGame.Command("click StartClick");
+            PlayerControl player = TestGame.Player;
+            List<AIControl> bots = TestGame.Bots();
+            foreach (AIControl bot in bots) bot.enabled = false;
+            TestGame.Give(bots[0], 1);
+            TestGame.Give(bots[1], 1);
+            CapsuleCollider capsule = player.GetComponent<CapsuleCollider>();
+
+            // Coming down from a knock-back it meets another bot: a short hop that lands while it
+            // still flies, so its capsule shrinks to 0.5 and its feet sink 0.55 under the top.
+            Meet(player, bots[0], -4);
+            TestGame.Frames(30);
+            for (int i = 0; i < 30 && player.transform.position.y > 0.4f; i++) TestGame.Frames(1);
+            bots[1].transform.position = player.transform.position - new Vector3(0.3f, 0, 0);
+            TestGame.Frames(20);
+            Assert.Equal(0.5f, capsule.height);
+            Assert.Equal(-0.55f, player.transform.position.y, 2);
+
+            // The flight over, the capsule grows back and the figure stands on the platform again.
+            TestGame.Frames(30);
+            Assert.Equal(1.6f, capsule.height);
+            Assert.Equal(0f, player.transform.position.y, 3);
+            TestGame.Frames(30);
+            Assert.Equal(0f, player.transform.position.y, 3);
+            Assert.False(player.isOver);
+        }
+
+        [Fact]
+        public void KnockBack_TowardsABorderOrAWallBetweenBridges_LeavesTheFigureOnThePlatform()
+        {
+            TestGame.Launch(3);
+            TestGame.Command("click StartClick");
+            PlayerControl player = TestGame.Player;
+            AIControl bot = TestGame.Bots()[0];
+            bot.enabled = false;
+            TestGame.Give(bot, 1);
+
+            // Knocked towards the right border (x = 10) from 3 units off: it stops against it.
+            Meet(player, bot, 6.7f);
+            TestGame.Frames(60);
+            Assert.True((new Vector3(9.7f, 0, -10) - player.transform.position).magnitude < 0.01f, "got " + player.transform.position);
+
+            // Towards the wall between two bridges (z = 8): it drops back onto the platform.
+            bot.transform.position = new Vector3(-4.5f, 0, 5.5f);
+            player.transform.position = new Vector3(-4.5f, 0, 5.8f);
+            TestGame.Frames(60);
+            Assert.True((new Vector3(-4.5f, 0, 7.7f) - player.transform.position).magnitude < 0.01f, "got " + player.transform.position);
+            Assert.False(player.isOver);
+            Assert.False(TestGame.Shown("losePage"));
+        }
+
+        [Fact]
         public void Props_FixedAtLevelStart_TimedOnTheirTimerUpToTheLimit()
         {
             // Level 1: a short belt on platform 1, a long belt and bananas (every 5 s, at most 2) on
@@ -335,9 +390,12 @@ namespace Tests
             Object.DestroyImmediate(plan.GetChild(0).gameObject);
             plan.GetChild(0).GetComponent<Brick>().ChangeOwner(early.colorID);
 
-            // Knocked over the platform's right edge, it falls.
+            // Knocked at the platform's right edge, where the border holds it, then put past that
+            // edge, it falls.
             early.transform.position = new Vector3(9.4f, 0, -10);
             player.transform.position = new Vector3(9f, 0, -10);
+            TestGame.Frames(2);
+            early.transform.position += new Vector3(3f, 0, 0);
             int mine = 0, theirs = 0;
             for (int i = 0; i < 90 && !early.GetIsOver(); i++)
             {

@@ -291,16 +291,45 @@ namespace Tests
         }
 
         [Fact]
-        public void FallingOffAPlatform_ShowsTheLosePageAtOnce()
+        public void Bridge_SteeredSideways_BlockedOrNot_TheRailsHoldTheFigure()
         {
             PlayerControl p = Race();
-            p.transform.position = new Vector3(12, 0, 0);
+            for (int n = 1; n <= 3; n++) Lay(1, n, Red);
+            p.transform.position = new Vector3(0, 0, 7);
+
+            // On the laid stairs, steered right: the right rail (x = 0.75) holds it.
+            TestGame.Command("drag 0 150 15");
+            float z = p.transform.position.z;
+            TestGame.Command("drag 200 0 30");
+            Near(new Vector3(0.45f, 0, z), p.transform.position);
+
+            // Blocked at stair 4 (no bricks), then steered left: the left rail holds it.
+            TestGame.Command("drag 0 150 30");
+            Assert.True(p.isNotZ);
+            z = p.transform.position.z;
+            TestGame.Command("drag -150 0 20");
+            TestGame.Frames(30);
+            Near(new Vector3(-0.45f, 0, z), p.transform.position);
+            Assert.False(p.isOver);
+        }
+
+        [Fact]
+        public void FallingOffAPlatform_ShowsTheLosePageAtOnce()
+        {
+            // Level 3 hides the walls: the player walks off platform 1's edge between two bridges.
+            TestGame.LaunchWith(d => d.curLevel = 2);
+            Umeng.GA.Calls.Clear();
+            TestGame.Command("click StartClick");
+            PlayerControl p = Player(false);
+            p.transform.position = new Vector3(-4.5f, 0, 6);
+            TestGame.Command("drag 0 150 20");
+            Assert.True(p.transform.position.z > 8.3f);
             for (int i = 0; i < 60 && p.transform.position.y >= -2f; i++) TestGame.Frames(1);
             Assert.False(TestGame.Shown("losePage"));
             TestGame.Frames(1);
             Assert.True(TestGame.Shown("losePage"));
             Assert.False(TestGame.Shown("winPage"));
-            Assert.Contains("FailLevel 1", Umeng.GA.Calls);
+            Assert.Contains("FailLevel 3", Umeng.GA.Calls);
             Assert.All(TestGame.Figures(), f => Assert.True(f.GetComponent<HumanComponent>().GetIsOver()));
         }
 

@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: Rigidbody, colliders, contacts, rays and a plain physics step
-// (world-axis-aligned boxes, gravity, resting on tops, Enter/Exit messages).
+// (world-axis-aligned boxes, gravity, resting on tops, pushing bodies out of colliders that do not
+// move, Enter/Exit messages).
 using System;
 using System.Collections.Generic;
 
@@ -255,13 +256,20 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Moves the bodies, then sends the contact messages that began or ended.</summary>
+        /// <summary>
+        /// Moves the bodies, pushes them out of the colliders of no body, then sends the contact messages
+        /// that began or ended.
+        /// </summary>
         internal static void Step(float dt)
         {
             Gather();
             foreach (Rigidbody body in Engine.bodies)
             {
                 if (!body.destroyed && body.gameObject.activeInHierarchy) Move(body, dt);
+            }
+            foreach (Rigidbody body in Engine.bodies)
+            {
+                if (!body.destroyed && body.gameObject.activeInHierarchy) PushOut(body);
             }
             if (order.Length < entryCount)
             {
@@ -316,11 +324,7 @@ namespace UnityEngine
         /// </summary>
         static bool Land(Rigidbody body, float fall)
         {
-            Collider own = null;
-            foreach (Component c in body.gameObject.components)
-            {
-                if (c is Collider col && col.enabled && !col.isTrigger) { own = col; break; }
-            }
+            Collider own = OwnCollider(body);
             if (own is null) return false;
             own.GetBox(out Vector3 min, out Vector3 max);
             bool found = false;
@@ -339,6 +343,53 @@ namespace UnityEngine
             body.transform.position += new Vector3(0f, top - min.y, 0f);
             body.resting = true;
             return true;
+        }
+
+        /// <summary>The first enabled non-trigger collider on the body's own object.</summary>
+        static Collider OwnCollider(Rigidbody body)
+        {
+            foreach (Component c in body.gameObject.components)
+            {
+                if (c is Collider col && col.enabled && !col.isTrigger) return col;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Pushes a body out of each solid collider of no body that its own collider overlaps, the short
+        /// way: up onto the top, where it rests as after Land, or sideways; never down. Its speed into
+        /// that collider stops. A body whose position is frozen stays.
+        /// </summary>
+        static void PushOut(Rigidbody body)
+        {
+            Collider own = OwnCollider(body);
+            if (own is null || (body.constraints & RigidbodyConstraints.FreezePosition) == RigidbodyConstraints.FreezePosition) return;
+            own.GetBox(out Vector3 min, out Vector3 max);
+            for (int i = 0; i < entryCount; i++)
+            {
+                ref Entry e = ref entries[i];
+                if (e.body is not null || e.collider.isTrigger) continue;
+                float up = e.max.y - min.y, left = max.x - e.min.x, right = e.max.x - min.x;
+                float back = max.z - e.min.z, front = e.max.z - min.z;
+                if (up <= Touch || max.y - e.min.y <= Touch || left <= Touch || right <= Touch || back <= Touch || front <= Touch) continue;
+                float shortest = Math.Min(up, Math.Min(Math.Min(left, right), Math.Min(back, front)));
+                Vector3 push = shortest == up ? new Vector3(0f, up, 0f)
+                    : shortest == left ? new Vector3(-left, 0f, 0f)
+                    : shortest == right ? new Vector3(right, 0f, 0f)
+                    : shortest == back ? new Vector3(0f, 0f, -back) : new Vector3(0f, 0f, front);
+                body.transform.position += push;
+                body.moved = true;
+                Vector3 v = body.velocity;
+                if (push.y > 0f)
+                {
+                    body.resting = true;
+                    if (v.y < 0f) v.y = 0f;
+                }
+                if (push.x * v.x < 0f) v.x = 0f;
+                if (push.z * v.z < 0f) v.z = 0f;
+                body.velocity = v;
+                own.GetBox(out min, out max);
+            }
         }
 
         static long Key(Collider a, Collider b) =>
@@ -363,10 +414,13 @@ namespace UnityEngine
                     long key = Key(a.collider, b.collider);
                     nextTouching.Add(key);
                     if (touching.Contains(key)) continue;
-                    // The contact point is the middle of the boxes' overlap.
+                    // The contact point is the point of the boxes' overlap nearest the body's position (a's
+                    // when both have one): against a wall, on the wall's face at the height of that position.
                     Vector3 lo = new Vector3(Math.Max(a.min.x, b.min.x), Math.Max(a.min.y, b.min.y), Math.Max(a.min.z, b.min.z));
                     Vector3 hi = new Vector3(Math.Min(a.max.x, b.max.x), Math.Min(a.max.y, b.max.y), Math.Min(a.max.z, b.max.z));
-                    enters.Add(new Enter { key = key, a = a.collider, b = b.collider, point = (lo + hi) / 2f });
+                    Vector3 p = (a.body ?? b.body).transform.position;
+                    p = new Vector3(Mathf.Clamp(p.x, lo.x, hi.x), Mathf.Clamp(p.y, lo.y, hi.y), Mathf.Clamp(p.z, lo.z, hi.z));
+                    enters.Add(new Enter { key = key, a = a.collider, b = b.collider, point = p });
                 }
             }
         }
