@@ -231,7 +231,7 @@ namespace Host
                 HumanComponent hc = human.GetComponent<HumanComponent>();
                 Vector3 p = human.position;
                 sb.Append("figure ").Append(Scene.colorNames[hc.GetColorID()]).Append(" (").Append(hc.GetColorID()).Append(") ")
-                    .Append(human.GetComponent<PlayerControl>() != null ? "player" : "bot")
+                    .Append(human.CompareTag("Player") ? "player" : "bot")
                     .Append(" at (").Append(F(p.x)).Append(", ").Append(F(p.y)).Append(", ").Append(F(p.z)).Append(")")
                     .Append(", bricks ").Append(hc.GetBackpackLength())
                     .Append(hc.GetIsOver() ? ", over" : ", racing")

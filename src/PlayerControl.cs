@@ -8,14 +8,14 @@ using UnityEngine.InputSystem;
 public class PlayerControl : MonoBehaviour,HumanComponent
 {
     GameControl gameCtrl;
-    BrickPlan brickPlan;
+    protected BrickPlan brickPlan;
     float speed=4f;
-    int planNum = 1;
-    float dieHeight=-2f;
+    protected int planNum = 1;
+    protected float dieHeight=-2f;
     GameObject nameObj;
-    Animator anim;
+    protected Animator anim;
     Rigidbody playRb;
-    GameObject backpack;
+    protected GameObject backpack;
     Vector2 startPos = Vector2.zero;
     CapsuleCollider playCC;
     AudioSource playSound;
@@ -25,22 +25,22 @@ public class PlayerControl : MonoBehaviour,HumanComponent
     public bool isBanana;
     public bool isNotZ;
     float bridgeAngle;
-    int recordID;
+    protected int recordID;
     bool isRecord;
     float recordTime=3f;
     bool isDoorDown;
     bool isDoorUp;
     public bool isOnBridge;
-    bool isFly;
+    protected bool isFly;
     float flyTime;
     bool isCatapult;
     Vector3 dapSpeed = Vector3.zero;
     bool isDapFrist;
     int catapultIndex;
-    bool isSlide;
+    protected bool isSlide;
     bool isShortUp;
     int brickCount;
-    Vector3 longVelocity = Vector3.zero;
+    protected Vector3 longVelocity = Vector3.zero;
     Vector3 wallPos = Vector3.zero;
     public bool isCollisionWall;
     void Start()
@@ -51,7 +51,7 @@ public class PlayerControl : MonoBehaviour,HumanComponent
     /// Must run before the first Update, since every cached component and the starting brick plan
     /// are assigned here and nowhere else.
     /// </summary>
-    public void InitHuman(int colorId,int mrIndex,GameObject nameobj,string playerName)
+    public virtual void InitHuman(int colorId,int mrIndex,GameObject nameobj,string playerName)
     {
         gameCtrl = FindObjectOfType<GameControl>();
         brickPlan = GameObject.Find("brickPlan_1_1").GetComponent<BrickPlan>();
@@ -76,10 +76,14 @@ public class PlayerControl : MonoBehaviour,HumanComponent
         string character = characterList[mrIndex];
         modelObj.Find(character).GetComponent<SkinnedMeshRenderer>().material=gameCtrl.GetManColor(colorID);
         speed=4.5f;
-        FindObjectOfType<CameraControl>().SetPlayer(this.gameObject);
-        this.gameObject.AddComponent<AudioListener>();
+        // Only the player takes the camera and the AudioListener.
+        if(this.CompareTag("Player"))
+        {
+            FindObjectOfType<CameraControl>().SetPlayer(this.gameObject);
+            this.gameObject.AddComponent<AudioListener>();
+        }
     }
-    void Update()
+    protected virtual void Update()
     {
         // While sliding down from a mid door the rigidbody carries the figure, so input and state
         // handling are skipped entirely.
@@ -175,7 +179,12 @@ public class PlayerControl : MonoBehaviour,HumanComponent
                 }
             }
 
-            if(Pointer.current.press.ReadValue()>0)
+            // A bot steers itself instead of following the finger.
+            if(!this.CompareTag("Player"))
+            {
+                Steer();
+            }
+            else if(Pointer.current.press.ReadValue()>0)
             {
                 Vector2 tagPos = Pointer.current.position.ReadValue();
                 // Vector2.zero means no drag in progress, so the first pressed frame only records
@@ -210,15 +219,7 @@ public class PlayerControl : MonoBehaviour,HumanComponent
                         angle = -angle;
 
                     }
-                    Vector3 tagPosEuler = GetForwardDir(angle);
-                    this.transform.eulerAngles = new Vector3(0,angle,0);
-
-                    // The conveyor velocity is in world space, but Translate moves in local space,
-                    // so it is rotated back by the figure's yaw.
-                    Vector3 rightVelocity = Quaternion.AngleAxis(-this.transform.eulerAngles.y,Vector3.up)*longVelocity;
-                    
-                    this.transform.Translate(Time.deltaTime*(speed*speedTime*tagPosEuler+rightVelocity));
-                    anim.SetBool("isRun",true);
+                    Walk(angle,speedTime);
                 
                 }
             }
@@ -239,6 +240,28 @@ public class PlayerControl : MonoBehaviour,HumanComponent
                 playRb.AddForce(Vector3.down*3,ForceMode.Acceleration);
             }
         }
+    }
+    /// <summary>
+    /// Where a figure that is not the player moves itself each frame; AIControl fills it in.
+    /// </summary>
+    protected virtual void Steer()
+    {
+    }
+    /// <summary>
+    /// Turns the figure to angle (from world +Z) and moves it this frame at speedTime of its speed,
+    /// plus the conveyor's push.
+    /// </summary>
+    protected void Walk(float angle,float speedTime)
+    {
+        Vector3 tagPosEuler = GetForwardDir(angle);
+        this.transform.eulerAngles = new Vector3(0,angle,0);
+
+        // The conveyor velocity is in world space, but Translate moves in local space,
+        // so it is rotated back by the figure's yaw.
+        Vector3 rightVelocity = Quaternion.AngleAxis(-this.transform.eulerAngles.y,Vector3.up)*longVelocity;
+        
+        this.transform.Translate(Time.deltaTime*(speed*speedTime*tagPosEuler+rightVelocity));
+        anim.SetBool("isRun",true);
     }
     
     private void OnTriggerEnter(Collider other)
@@ -329,7 +352,7 @@ public class PlayerControl : MonoBehaviour,HumanComponent
             isBanana=true;
         }
     }
-    private void OnTriggerExit(Collider other)
+    protected virtual void OnTriggerExit(Collider other)
     {
         
         if(other.CompareTag("DoorDown"))
@@ -370,7 +393,7 @@ public class PlayerControl : MonoBehaviour,HumanComponent
                     }
                     else
                     {
-                        gameCtrl.GameOver(this.transform.position,true);
+                        gameCtrl.GameOver(this.transform.position,this.CompareTag("Player"));
                     }
                     
                     isOnBridge=false;
@@ -412,7 +435,7 @@ public class PlayerControl : MonoBehaviour,HumanComponent
             other.transform.parent.gameObject.GetComponent<PropControl>().RemoveHuman(this.gameObject);
         }
     }
-    private void OnCollisionEnter(Collision collision)
+    protected virtual void OnCollisionEnter(Collision collision)
     {
         
         
@@ -483,7 +506,7 @@ public class PlayerControl : MonoBehaviour,HumanComponent
             }
             
         }
-        else if(collision.gameObject.CompareTag("Human"))
+        else if(collision.gameObject.CompareTag("Human")||collision.gameObject.CompareTag("Player"))
         {
             HumanComponent humanCs = collision.gameObject.GetComponent<HumanComponent>();
 
@@ -515,8 +538,11 @@ public class PlayerControl : MonoBehaviour,HumanComponent
                     brick.GetComponent<Brick>().ThrowBrick(planY);
                 }
                 
-                FindObjectOfType<CameraControl>().Shake();
-                gameCtrl.UseVibrate();
+                if(this.CompareTag("Player"))
+                {
+                    FindObjectOfType<CameraControl>().Shake();
+                    gameCtrl.UseVibrate();
+                }
                 Vector3 effectPos = (this.transform.position+humanCs.GetMyTransform().position)/2;
                 Instantiate(gameCtrl.GetCrashEffect(),effectPos,Quaternion.Euler(0,0,0),this.transform);
                 if(gameCtrl.GetIsSoundEffect())
@@ -552,7 +578,7 @@ public class PlayerControl : MonoBehaviour,HumanComponent
                     }
                     else
                     {
-                        gameCtrl.GameOver(this.transform.position,true);
+                        gameCtrl.GameOver(this.transform.position,this.CompareTag("Player"));
                     }
                 }
             }
@@ -833,6 +859,9 @@ public class PlayerControl : MonoBehaviour,HumanComponent
             brick.transform.SetParent(brickPlan.transform);
             brick.GetComponent<Brick>().ThrowBrick(planY);
         }
-        gameCtrl.UseVibrate();
+        if(this.CompareTag("Player"))
+        {
+            gameCtrl.UseVibrate();
+        }
     }
 }

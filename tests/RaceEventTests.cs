@@ -361,5 +361,50 @@ namespace Tests
             Assert.Equal(mine, TestGame.Lying(1, player.colorID).Count);
             Assert.False(TestGame.Shown("losePage"));
         }
+
+        [Fact]
+        public void Bot_WithIsOnBridgeLeftByADoorDown_GoesUpOnlyFromItsBridgesFoot_FallingOffIsOut()
+        {
+            TestGame.Launch(3);
+            TestGame.Command("click StartClick");
+            List<AIControl> bots = TestGame.Bots();
+
+            // Still collecting, with isOnBridge left set as brushing a DoorDown leaves it: off the
+            // platform's side it is out all the same, and its bricks leave the platform.
+            AIControl faller = bots[1];
+            faller.isOnBridge = true;
+            faller.transform.position = new Vector3(-12.5f, 0, -10);
+            for (int i = 0; i < 60 && !faller.GetIsOver(); i++) TestGame.Frames(1);
+            TestGame.Frames(1);
+            Assert.True(faller.GetIsOver());
+            Assert.Empty(TestGame.Lying(1, faller.colorID));
+
+            // Another bot's last brick lies in the DoorDown of the bridge at x = 0, and the bridge at
+            // x = -3 holds a stair of its colour, so that is the bridge it chooses there. The other
+            // two stand behind the bricks, out of its way.
+            AIControl bot = bots[0];
+            bots[2].enabled = false;
+            bots[3].enabled = false;
+            TestGame.Give(bot, 3);
+            List<Brick> lying = TestGame.Lying(1, bot.colorID);
+            for (int i = 1; i < lying.Count; i++) Object.DestroyImmediate(lying[i].gameObject);
+            lying[0].transform.position = new Vector3(0.9f, 0, 7.5f);
+            MeshRenderer stair = TestGame.Plan(1).parent.Find("bridge/point_2/stair/stair_1").GetComponent<MeshRenderer>();
+            stair.enabled = true;
+            stair.material = TestGame.Level.GetManColor(bot.colorID);
+            for (int i = 0; i < 300 && !bot.isOnBridge; i++) TestGame.Frames(1);
+            Assert.Empty(TestGame.Lying(1, bot.colorID));
+            Assert.True(bot.isOnBridge);
+
+            // It walks along the platform to that bridge's foot, then up its stairs.
+            for (int i = 0; i < 300 && bot.transform.position.z < 10.5f; i++)
+            {
+                TestGame.Frames(1);
+                Vector3 p = bot.transform.position;
+                Assert.True(Mathf.Abs(p.x + 3) < 0.75f || p.z < 8, "left the platform beside its bridge at " + p);
+            }
+            Assert.InRange(bot.transform.position.z, 10.5f, 11f);
+            Assert.False(bot.GetIsOver());
+        }
     }
 }

@@ -71,7 +71,8 @@ namespace Tests
 
         public static GameControl Level => Object.FindObjectOfType<GameControl>();
 
-        public static PlayerControl Player => Object.FindObjectOfType<PlayerControl>();
+        /// <summary>The figure tagged Player (a bot's AIControl is a PlayerControl too).</summary>
+        public static PlayerControl Player => GameObject.FindGameObjectsWithTag("Player")[0].GetComponent<PlayerControl>();
 
         /// <summary>The figures of the race, in the order they were placed.</summary>
         public static List<Transform> Figures()
