@@ -288,11 +288,12 @@ public class BrickPlan : MonoBehaviour
         if (myMatrix.IsCatapult == 0)
         {
             // Starts at a random child and wraps around once, so players of the same color don't
-            // all head for the same brick; if none match, the player's own position is returned.
+            // all head for the same brick; if none match, or the platform holds nothing, the
+            // player's own position is returned.
             int firstIndex = UnityEngine.Random.Range(0, transform.childCount);
             int index = firstIndex;
             bool loopOne = false;
-            while (true)
+            while (transform.childCount > 0)
             {
                 if ((index == firstIndex) && loopOne) break;
                 if (transform.GetChild(index).CompareTag("Brick"))

@@ -162,8 +162,9 @@ public class PlayerControl : MonoBehaviour,HumanComponent
                 }
 
             }
-            // Extra downward acceleration of 3 on top of gravity shortens the knock-back arc.
-            playRb.AddForce(Vector3.down*3,ForceMode.Acceleration);
+            // Extra downward acceleration of 3 on top of gravity shortens the knock-back arc; as a
+            // velocity change for this frame's time, so it does not grow with the frame rate.
+            playRb.AddForce(Vector3.down*3*Time.deltaTime,ForceMode.VelocityChange);
         }
         else
         {
@@ -237,7 +238,7 @@ public class PlayerControl : MonoBehaviour,HumanComponent
             }
             if(isOnBridge)
             {
-                playRb.AddForce(Vector3.down*3,ForceMode.Acceleration);
+                playRb.AddForce(Vector3.down*3*Time.deltaTime,ForceMode.VelocityChange);
             }
         }
     }
@@ -641,16 +642,16 @@ public class PlayerControl : MonoBehaviour,HumanComponent
     }
 
     /// <summary>
-    /// Launch velocity reaching tagPos: vertical speed tops out 4.9 above the target at g = 9.8
-    /// (0.5·g·1²), so the climb lasts one second and the fall sqrt(height/9.8). For a target 0.0
-    /// high 10 away: fall 0.707 s, total 1.707 s, horizontal 5.86, vertical 6.93.
+    /// Launch velocity reaching tagPos: the arc tops out 4.9 above the target at g = 9.8, so the
+    /// fall from the top lasts one second (0.5·g·1²) and the climb sqrt(2·height/9.8). For a
+    /// target 0.0 high 10 away: climb 1 s, total 2 s, horizontal 5, vertical 9.8.
     /// </summary>
     Vector3 GetDapSpeed(Vector3 tagPos)
     {
         Vector3 targetPos = tagPos - this.transform.position;
         float height = targetPos.y + 4.9f;
         targetPos.y = 0;
-        float fallTime = Mathf.Sqrt(height/9.8f);
+        float fallTime = Mathf.Sqrt(2*height/9.8f);
         float time = fallTime+1f;
         float yStart = 9.8f*fallTime;
         float xzStar = targetPos.magnitude/time;
@@ -812,12 +813,13 @@ public class PlayerControl : MonoBehaviour,HumanComponent
             }
 
             // Counting down because reparenting removes each brick; the second argument runs
-            // 0,1,2… so bricks get a sequence index.
-            for(int i=backpack.transform.childCount-1;i>=0;i--)
+            // 0,1,2… from the top brick so bricks get a sequence index.
+            int brickNum = backpack.transform.childCount;
+            for(int i=brickNum-1;i>=0;i--)
             {
                 GameObject brick = backpack.transform.GetChild(i).gameObject;
                 brick.transform.SetParent(brickPlan.transform);
-                brick.GetComponent<Brick>().WinEffects(this.transform.position.y,backpack.transform.childCount-i);
+                brick.GetComponent<Brick>().WinEffects(this.transform.position.y,brickNum-1-i);
             }
         }
     }
@@ -834,9 +836,10 @@ public class PlayerControl : MonoBehaviour,HumanComponent
             {
                 if(this.transform.GetChild(i).CompareTag("Banana"))
                 {
-                    Destroy(this.transform.GetChild(i).gameObject);
+                    this.transform.GetChild(i).gameObject.GetComponent<PropControl>().DestroySelf();
                 }
             }
+            anim.SetBool("isSlip",false);
             isBanana=false;
             
         }

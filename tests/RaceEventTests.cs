@@ -249,6 +249,23 @@ namespace Tests
             // Below the limit again, the timer brings a new banana within 5 s.
             TestGame.Frames(155);
             Assert.Contains(Props(2, "Banana"), b => !bananas.Contains(b));
+
+            // Blown up by a bomb while slipping on it, once it lies: the slip ends, and the banana
+            // leaves the platform's count, so the timer brings bananas up to the limit again.
+            GameObject next = Props(2, "Banana").Find(b => !bananas.Contains(b));
+            for (int i = 0; i < 90 && !next.GetComponent<BoxCollider>().isTrigger; i++) TestGame.Frames(1);
+            player.transform.position = next.transform.position;
+            TestGame.Frames(1);
+            Animator anim = player.transform.Find("model").GetChild(0).GetComponent<Animator>();
+            Assert.True(anim.GetBool("isSlip"));
+            Vector3 inward = (TestGame.Plan(2).position - player.transform.position).normalized;
+            player.BlowUp(player.transform.position - inward);
+            Assert.False(anim.GetBool("isSlip"));
+            // Landed, it goes back to platform 1, out of the way.
+            TestGame.Frames(40);
+            player.transform.position = new Vector3(0, 0, -10);
+            for (int i = 0; i < 300 && Props(2, "Banana").Count < 2; i++) TestGame.Frames(1);
+            Assert.Equal(2, Props(2, "Banana").Count);
         }
 
         [Fact]
@@ -476,6 +493,13 @@ namespace Tests
             }
             Assert.InRange(bot.transform.position.z, 10.5f, 11f);
             Assert.False(bot.GetIsOver());
+
+            // With every brick and prop gone from the platform, a bot asking for a brick there is
+            // sent to where it stands.
+            Transform plan = TestGame.Plan(1);
+            for (int i = plan.childCount - 1; i >= 0; i--) Object.DestroyImmediate(plan.GetChild(i).gameObject);
+            Vector3 at = bots[2].transform.position;
+            Assert.Equal(at, plan.GetComponent<BrickPlan>().GetNearBrick(bots[2].colorID, at));
         }
     }
 }

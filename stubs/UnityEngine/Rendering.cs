@@ -85,6 +85,10 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public void SetBool(string name, bool value) { }
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+
+        public void SetBool(string name, bool value) { bools[name] = value; }
+
+        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
     }
 }
