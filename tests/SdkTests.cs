@@ -38,6 +38,8 @@ namespace Tests
             LGSDKCore.AppLogService.SetUserUniqueID("player-7");
             LGInitSuccessInfo info = null;
             LGSDKCore.Init(i => info = i);
+            Assert.Null(info);
+            TestGame.Frames(1);
             Assert.False(string.IsNullOrEmpty(info.DeviceID));
             Assert.Equal(LGSDKCore.AppLogService.GetDid(), info.DeviceID);
             Assert.Equal(LGSDKCore.AppLogService.GetIid(), info.InstallID);
@@ -173,7 +175,8 @@ namespace Tests
             LGAbsSplashAd splash = LGSDKCore.MediationAdService.CreateSplashAd();
             splash.OnSplashAdLoaded = () => { heard.Add("loaded"); splash.ShowSplashAd(); };
             splash.OnWillVisible_Interaction = () => heard.Add("visible");
-            splash.OnDidClick_Interaction = () => heard.Add("dismissed");
+            splash.OnDidClick_Interaction = () => heard.Add("clicked");
+            splash.OnAdClose_Interaction = () => heard.Add("dismissed");
             splash.LoadSplashAd(new LGSplashAdRequestParams { android_AdId = "splash-id", defaultCodeId = "fallback", timeOut = 3000 });
             TestGame.Frames(2);
             Assert.Equal(new[] { "loaded", "visible", "dismissed" }, heard);

@@ -19,8 +19,11 @@ namespace FenvaDex.Union
         /// <summary> 即将展示 </summary>
         public Action OnWillVisible_Interaction;
 
-        /// <summary> 点击（Android 上关闭也走这里） </summary>
+        /// <summary> 点击 </summary>
         public Action OnDidClick_Interaction;
+
+        /// <summary> 关闭（看完或跳过后） </summary>
+        public Action OnAdClose_Interaction;
 
         /// <summary> [Android] 点击跳过 </summary>
         public Action Android_OnSkipClick_Interaction;

@@ -40,8 +40,8 @@ namespace FenvaDex.Union
                 _initCallback = initCallback;
             }
             /// <summary>
-            /// Unlike the other proxies, this one calls the init callback directly on the Java
-            /// calling thread and does not post it through UnityDispatcher.
+            /// Java calls this on a thread other than Unity's, so the init callback is posted to
+            /// the Unity main thread.
             /// </summary>
             public void onInitSuccess()
             {
@@ -54,7 +54,7 @@ namespace FenvaDex.Union
                     info.InstallID = LGAppLogService.Instance.GetIid();
                     info.SsID = LGAppLogService.Instance.GetSsid();
                     info.UserUniqueID = LGAppLogService.Instance.GetUserUniqueID();
-                    _initCallback(info);
+                    UnityDispatcher.PostTask(() => { _initCallback(info); });
                 }
                 // The global real-name and anti-addiction callbacks are registered only after init
                 // succeeds, even if the caller passed no init callback.

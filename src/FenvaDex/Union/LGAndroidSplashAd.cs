@@ -178,14 +178,11 @@ namespace FenvaDex.Union
                 }
             }
 
-            /// <summary>
-            /// Dismiss posts the same handler as a click, so the game cannot tell the two apart.
-            /// </summary>
             public void onAdDismiss()
             {
-                if (lgAndroidSplashAd != null && lgAndroidSplashAd.OnDidClick_Interaction != null)
+                if (lgAndroidSplashAd != null && lgAndroidSplashAd.OnAdClose_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd.OnDidClick_Interaction(); });
+                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd.OnAdClose_Interaction(); });
                 }
             }
 
