@@ -28,6 +28,7 @@ namespace Tests
             List<string> heard = new List<string>();
             SDKManager.Instance().OnRewardVideoComplete = () => heard.Add("complete");
             SDKManager.Instance().OnRewardVideoSkipped = () => heard.Add("skipped");
+            TestGame.Frames(1); // the first Instance() inits the SDK; its success comes a frame later, as at the game's start
             return heard;
         }
 

@@ -20,7 +20,7 @@ namespace FenvaDex.Union
         public override void Dispose()
         {
             // Listeners are cut from this object before the Java ad is destroyed, so late Java
-            // callbacks find a null owner and post nothing.
+            // callbacks, and the tasks they already posted, find a null owner and do nothing.
             if (adLoadListener != null)
             {
                 adLoadListener.Dispose();
@@ -42,7 +42,7 @@ namespace FenvaDex.Union
 
         /// <summary>
         /// The load listener is created on the UI thread inside the runnable; a second load
-        /// replaces it without disposing the old one.
+        /// disposes the old one and replaces it.
         /// </summary>
         public override void LoadBannerAd(LGBannerAdRequestParams bannerAdRequestParams)
         {
@@ -50,6 +50,7 @@ namespace FenvaDex.Union
             {
                 try
                 {
+                    adLoadListener?.Dispose();
                     adLoadListener = new BannerAdLoadCallback(this);
                     LGAndroidCoreObjectFactory.GetMediationAdService().Call("loadBannerAd",
                         LGAndroidCoreObjectFactory.GetActivity(),
@@ -125,7 +126,7 @@ namespace FenvaDex.Union
             {
                 if (lgAndroidBannerAd != null && lgAndroidBannerAd.OnAdOpened_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { lgAndroidBannerAd.OnAdOpened_Interaction(); });
+                    UnityDispatcher.PostTask(() => { lgAndroidBannerAd?.OnAdOpened_Interaction(); });
                 }
             }
 
@@ -138,7 +139,7 @@ namespace FenvaDex.Union
                 {
                     UnityDispatcher.PostTask(() =>
                     {
-                        lgAndroidBannerAd.OnAdClosed_Interaction(string.Empty, string.Empty);
+                        lgAndroidBannerAd?.OnAdClosed_Interaction(string.Empty, string.Empty);
                     });
                 }
             }
@@ -147,7 +148,7 @@ namespace FenvaDex.Union
             {
                 if (lgAndroidBannerAd != null && lgAndroidBannerAd.OnAdClicked_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { lgAndroidBannerAd.OnAdClicked_Interaction(); });
+                    UnityDispatcher.PostTask(() => { lgAndroidBannerAd?.OnAdClicked_Interaction(); });
                 }
             }
 
@@ -155,7 +156,7 @@ namespace FenvaDex.Union
             {
                 if (lgAndroidBannerAd != null && lgAndroidBannerAd.OnAdShow_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { lgAndroidBannerAd.OnAdShow_Interaction(); });
+                    UnityDispatcher.PostTask(() => { lgAndroidBannerAd?.OnAdShow_Interaction(); });
                 }
             }
 
@@ -187,22 +188,26 @@ namespace FenvaDex.Union
             {
                 if(lgAndroidBannerAd != null && lgAndroidBannerAd.OnLoadError != null)
                 {
-                    UnityDispatcher.PostTask(() => { lgAndroidBannerAd.OnLoadError(code, message); });
+                    UnityDispatcher.PostTask(() => { lgAndroidBannerAd?.OnLoadError(code, message); });
                 }
             }
 
             /// <summary>
             /// The ad reference is stored before the loaded event is posted, so a handler that
-            /// calls Show finds it set.
+            /// calls Show finds it set; the banner of an earlier load is destroyed.
             /// </summary>
             public void onBannerAdLoad(AndroidJavaObject ad)
             {
                 if (lgAndroidBannerAd != null)
                 {
+                    if (lgAndroidBannerAd.androidBannerAd != null && lgAndroidBannerAd.androidBannerAd != ad)
+                    {
+                        lgAndroidBannerAd.androidBannerAd.Call("destroy");
+                    }
                     lgAndroidBannerAd.androidBannerAd = ad;
                     if (lgAndroidBannerAd.OnBannerAdLoaded != null)
                     {
-                        UnityDispatcher.PostTask(() => { lgAndroidBannerAd.OnBannerAdLoaded(); });
+                        UnityDispatcher.PostTask(() => { lgAndroidBannerAd?.OnBannerAdLoaded(); });
                     }
                 }
             }

@@ -18,8 +18,8 @@ namespace FenvaDex.Union
         /// </summary>
         public override void Dispose()
         {
-            // Listeners are detached before destroy so callbacks racing with teardown post
-            // nothing.
+            // Listeners are detached before destroy so callbacks racing with teardown, and the
+            // tasks they already posted, do nothing.
             if (adLoadListener != null)
             {
                 adLoadListener.Dispose();
@@ -103,7 +103,7 @@ namespace FenvaDex.Union
             {
                 if (fullScreenVideoAd != null && fullScreenVideoAd.OnLoadError != null)
                 {
-                    UnityDispatcher.PostTask(() => { fullScreenVideoAd.OnLoadError(code, message); });
+                    UnityDispatcher.PostTask(() => { fullScreenVideoAd?.OnLoadError(code, message); });
                 }
             }
 
@@ -119,7 +119,7 @@ namespace FenvaDex.Union
                 }
                 if (fullScreenVideoAd != null && fullScreenVideoAd.OnFullScreenVideoAdLoaded != null)
                 {
-                    UnityDispatcher.PostTask(() => { fullScreenVideoAd.OnFullScreenVideoAdLoaded(); });
+                    UnityDispatcher.PostTask(() => { fullScreenVideoAd?.OnFullScreenVideoAdLoaded(); });
                 }
             }
 
@@ -131,7 +131,7 @@ namespace FenvaDex.Union
                 }
                 if (fullScreenVideoAd != null && fullScreenVideoAd.OnFullScreenVideoAdCached != null)
                 {
-                    UnityDispatcher.PostTask(() => { fullScreenVideoAd.OnFullScreenVideoAdCached(); });
+                    UnityDispatcher.PostTask(() => { fullScreenVideoAd?.OnFullScreenVideoAdCached(); });
                 }
             }
 
@@ -159,7 +159,7 @@ namespace FenvaDex.Union
             {
                 if (fullScreenVideoAd != null && fullScreenVideoAd.OnAdShow_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { fullScreenVideoAd.OnAdShow_Interaction(); });
+                    UnityDispatcher.PostTask(() => { fullScreenVideoAd?.OnAdShow_Interaction(); });
                 }
             }
 
@@ -169,7 +169,7 @@ namespace FenvaDex.Union
                 {
                     UnityDispatcher.PostTask(() =>
                     {
-                        fullScreenVideoAd.OnVideoAdClick_Interaction();
+                        fullScreenVideoAd?.OnVideoAdClick_Interaction();
                     });
                 }
             }
@@ -184,7 +184,7 @@ namespace FenvaDex.Union
                 {
                     UnityDispatcher.PostTask(() =>
                     {
-                        fullScreenVideoAd.OnAdClose_Interaction();
+                        fullScreenVideoAd?.OnAdClose_Interaction();
                     });
                 }
             }
@@ -195,7 +195,7 @@ namespace FenvaDex.Union
                 {
                     UnityDispatcher.PostTask(() =>
                     {
-                        fullScreenVideoAd.OnVideoComplete_Interaction();
+                        fullScreenVideoAd?.OnVideoComplete_Interaction();
                     });
                 }
             }
@@ -206,7 +206,7 @@ namespace FenvaDex.Union
                 {
                     UnityDispatcher.PostTask(() =>
                     {
-                        fullScreenVideoAd.OnVideoError_Interaction();
+                        fullScreenVideoAd?.OnVideoError_Interaction();
                     });
                 }
             }
@@ -217,7 +217,7 @@ namespace FenvaDex.Union
                 {
                     UnityDispatcher.PostTask(() =>
                     {
-                        fullScreenVideoAd.OnSkippedVideo_Interaction();
+                        fullScreenVideoAd?.OnSkippedVideo_Interaction();
                     });
                 }
             }

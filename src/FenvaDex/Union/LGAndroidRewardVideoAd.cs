@@ -103,7 +103,7 @@ namespace FenvaDex.Union
             {
                 if (rewardVideoAd != null && rewardVideoAd.OnLoadError != null)
                 {
-                    UnityDispatcher.PostTask(() => { rewardVideoAd.OnLoadError(code, message); });
+                    UnityDispatcher.PostTask(() => { rewardVideoAd?.OnLoadError(code, message); });
                 }
             }
 
@@ -119,7 +119,7 @@ namespace FenvaDex.Union
                 }
                 if (rewardVideoAd != null && rewardVideoAd.OnRewardAdLoaded != null)
                 {
-                    UnityDispatcher.PostTask(() => { rewardVideoAd.OnRewardAdLoaded(); });
+                    UnityDispatcher.PostTask(() => { rewardVideoAd?.OnRewardAdLoaded(); });
                 }
             }
 
@@ -131,7 +131,7 @@ namespace FenvaDex.Union
                 }
                 if (rewardVideoAd != null && rewardVideoAd.OnRewardAdCached != null)
                 {
-                    UnityDispatcher.PostTask(() => { rewardVideoAd.OnRewardAdCached(); });
+                    UnityDispatcher.PostTask(() => { rewardVideoAd?.OnRewardAdCached(); });
                 }
             }
 
@@ -158,7 +158,7 @@ namespace FenvaDex.Union
             {
                 if (rewardVideoAd != null && rewardVideoAd.OnAdShow_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { rewardVideoAd.OnAdShow_Interaction(); });
+                    UnityDispatcher.PostTask(() => { rewardVideoAd?.OnAdShow_Interaction(); });
                 }
             }
 
@@ -166,7 +166,7 @@ namespace FenvaDex.Union
             {
                 if (rewardVideoAd != null && rewardVideoAd.OnAdClick_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { rewardVideoAd.OnAdClick_Interaction(); });
+                    UnityDispatcher.PostTask(() => { rewardVideoAd?.OnAdClick_Interaction(); });
                 }
             }
 
@@ -174,7 +174,7 @@ namespace FenvaDex.Union
             {
                 if (rewardVideoAd != null && rewardVideoAd.OnAdClose_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { rewardVideoAd.OnAdClose_Interaction(); });
+                    UnityDispatcher.PostTask(() => { rewardVideoAd?.OnAdClose_Interaction(); });
                 }
             }
 
@@ -182,7 +182,7 @@ namespace FenvaDex.Union
             {
                 if (rewardVideoAd != null && rewardVideoAd.Android_OnVideoComplete_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { rewardVideoAd.Android_OnVideoComplete_Interaction(); });
+                    UnityDispatcher.PostTask(() => { rewardVideoAd?.Android_OnVideoComplete_Interaction(); });
                 }
             }
 
@@ -190,7 +190,7 @@ namespace FenvaDex.Union
             {
                 if (rewardVideoAd != null && rewardVideoAd.OnVideoError_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { rewardVideoAd.OnVideoError_Interaction(); });
+                    UnityDispatcher.PostTask(() => { rewardVideoAd?.OnVideoError_Interaction(); });
                 }
             }
 
@@ -204,7 +204,7 @@ namespace FenvaDex.Union
                 {
                     UnityDispatcher.PostTask(() =>
                     {
-                        rewardVideoAd.OnRewardAdVerify_Interaction(rewardVerify, rewardAmount, rewardName);
+                        rewardVideoAd?.OnRewardAdVerify_Interaction(rewardVerify, rewardAmount, rewardName);
                     });
                 }
             }
@@ -213,7 +213,7 @@ namespace FenvaDex.Union
             {
                 if (rewardVideoAd != null && rewardVideoAd.Android_OnSkippedVideo_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { rewardVideoAd.Android_OnSkippedVideo_Interaction(); });
+                    UnityDispatcher.PostTask(() => { rewardVideoAd?.Android_OnSkippedVideo_Interaction(); });
                 }
             }
 

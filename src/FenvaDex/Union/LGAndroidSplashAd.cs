@@ -101,7 +101,7 @@ namespace FenvaDex.Union
             {
                 if (lgAndroidSplashAd != null && lgAndroidSplashAd.OnLoadError != null)
                 {
-                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd.OnLoadError(code, message); });
+                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd?.OnLoadError(code, message); });
                 }
             }
 
@@ -112,7 +112,7 @@ namespace FenvaDex.Union
             {
                 if (lgAndroidSplashAd != null && lgAndroidSplashAd.AndroidOnTimeout != null)
                 {
-                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd.AndroidOnTimeout(); });
+                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd?.AndroidOnTimeout(); });
                 }
             }
 
@@ -127,7 +127,7 @@ namespace FenvaDex.Union
                     lgAndroidSplashAd.androidSplashAd = androidJavaObject;
                     if (lgAndroidSplashAd.OnSplashAdLoaded != null)
                     {
-                        UnityDispatcher.PostTask(() => { lgAndroidSplashAd.OnSplashAdLoaded(); });
+                        UnityDispatcher.PostTask(() => { lgAndroidSplashAd?.OnSplashAdLoaded(); });
                     }
                 }
             }
@@ -158,7 +158,7 @@ namespace FenvaDex.Union
             {
                 if (lgAndroidSplashAd != null && lgAndroidSplashAd.OnWillVisible_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd.OnWillVisible_Interaction(); });
+                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd?.OnWillVisible_Interaction(); });
                 }
             }
 
@@ -166,7 +166,7 @@ namespace FenvaDex.Union
             {
                 if (lgAndroidSplashAd != null && lgAndroidSplashAd.OnDidClick_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd.OnDidClick_Interaction(); });
+                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd?.OnDidClick_Interaction(); });
                 }
             }
 
@@ -174,7 +174,7 @@ namespace FenvaDex.Union
             {
                 if (lgAndroidSplashAd != null && lgAndroidSplashAd.Android_OnSkipClick_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd.Android_OnSkipClick_Interaction(); });
+                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd?.Android_OnSkipClick_Interaction(); });
                 }
             }
 
@@ -182,7 +182,7 @@ namespace FenvaDex.Union
             {
                 if (lgAndroidSplashAd != null && lgAndroidSplashAd.OnAdClose_Interaction != null)
                 {
-                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd.OnAdClose_Interaction(); });
+                    UnityDispatcher.PostTask(() => { lgAndroidSplashAd?.OnAdClose_Interaction(); });
                 }
             }
 
