@@ -13,6 +13,7 @@ namespace FenvaDex.Union
         private BannerAdLoadCallback adLoadListener;
         private AndroidJavaObject androidBannerAd;
         private BannerAdInteractionCallback adInteractionListener;
+        private bool disposed;
 
         /// <summary>
         /// Dispose the object
@@ -20,7 +21,9 @@ namespace FenvaDex.Union
         public override void Dispose()
         {
             // Listeners are cut from this object before the Java ad is destroyed, so late Java
-            // callbacks, and the tasks they already posted, find a null owner and do nothing.
+            // callbacks, and the tasks they already posted, find a null owner and do nothing; a
+            // load still waiting for the UI thread starts nothing.
+            disposed = true;
             if (adLoadListener != null)
             {
                 adLoadListener.Dispose();
@@ -42,12 +45,13 @@ namespace FenvaDex.Union
 
         /// <summary>
         /// The load listener is created on the UI thread inside the runnable; a second load
-        /// disposes the old one and replaces it.
+        /// disposes the old one and replaces it. A load that throws is reported through OnLoadError.
         /// </summary>
         public override void LoadBannerAd(LGBannerAdRequestParams bannerAdRequestParams)
         {
             AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
             {
+                if (disposed) return;
                 try
                 {
                     adLoadListener?.Dispose();
@@ -60,6 +64,7 @@ namespace FenvaDex.Union
                 catch (Exception e)
                 {
                     Log.E(TAG_BANNER + "_LoadBannerAd exception " + e?.ToString());
+                    UnityDispatcher.PostTask(() => { if (!disposed) OnLoadError?.Invoke(-1, e.Message); });
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);

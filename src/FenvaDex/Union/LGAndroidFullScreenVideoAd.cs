@@ -12,6 +12,7 @@ namespace FenvaDex.Union
         private FullScreenVideoAdLoadCallback adLoadListener;
         private FullScreenVideoAdInteractionCallback adInteractionListener;
         private AndroidJavaObject androidFullScreenAd;
+        private bool disposed;
 
         /// <summary>
         /// Dispose the object
@@ -20,6 +21,7 @@ namespace FenvaDex.Union
         {
             // Listeners are detached before destroy so callbacks racing with teardown, and the
             // tasks they already posted, do nothing.
+            disposed = true;
             if (adLoadListener != null)
             {
                 adLoadListener.Dispose();
@@ -45,10 +47,10 @@ namespace FenvaDex.Union
         /// <param name="fullScreenVideoAdRequestParams"></param>
         public override void LoadFullScreenAd(LGFullScreenVideoAdRequestParams fullScreenVideoAdRequestParams)
         {
-            // All exceptions here are silently swallowed; a failed load gives no error callback
-            // and no log.
+            // A load that throws is logged and reported through OnLoadError, as Java's onError is.
             AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
             {
+                if (disposed) return;
                 try
                 {
                     adLoadListener = new FullScreenVideoAdLoadCallback(this);
@@ -57,8 +59,10 @@ namespace FenvaDex.Union
                         CSharpParamsToAndroidJavaObjectHelper.MediationFullScreenVideoAdDTO(
                             fullScreenVideoAdRequestParams), adLoadListener);
                 }
-                catch
+                catch (Exception e)
                 {
+                    Log.E("LG_AD_FullScreenVideo_LoadFullScreenAd exception " + e);
+                    UnityDispatcher.PostTask(() => { if (!disposed) OnLoadError?.Invoke(-1, e.Message); });
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);
@@ -81,8 +85,10 @@ namespace FenvaDex.Union
                         androidFullScreenAd.Call("setInteractionCallback", adInteractionListener);
                         androidFullScreenAd.Call("showFullScreenVideoAd", LGAndroidCoreObjectFactory.GetActivity());
                     }
-                    catch
+                    catch (Exception e)
                     {
+                        Log.E("LG_AD_FullScreenVideo_ShowFullScreenAd exception " + e);
+                        UnityDispatcher.PostTask(() => { if (!disposed) OnVideoError_Interaction?.Invoke(); });
                     }
                 });
                 LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);

@@ -12,6 +12,7 @@ namespace FenvaDex.Union
         private RewardVideoAdLoadCallback adLoadListener;
         private RewardVideoAdInteractionCallback adInteractionListener;
         private AndroidJavaObject androidRewardVideoAd;
+        private bool disposed;
 
         /// <summary>
         /// Dispose the object
@@ -20,6 +21,7 @@ namespace FenvaDex.Union
         {
             // Detaching listeners first keeps late reward or close events from reaching a disposed
             // object.
+            disposed = true;
             if (adLoadListener != null)
             {
                 adLoadListener.Dispose();
@@ -45,10 +47,10 @@ namespace FenvaDex.Union
         /// <param name="rewardVideoAdRequestParams"></param>
         public override void LoadRewardAd(LGRewardVideoAdRequestParams rewardVideoAdRequestParams)
         {
-            // Load errors thrown here are swallowed without logging; only onError from Java
-            // reports failures.
+            // A load that throws is logged and reported through OnLoadError, as Java's onError is.
             AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
             {
+                if (disposed) return;
                 try
                 {
                     adLoadListener = new RewardVideoAdLoadCallback(this);
@@ -57,8 +59,10 @@ namespace FenvaDex.Union
                         CSharpParamsToAndroidJavaObjectHelper.MediationRewardVideoAdDTO(rewardVideoAdRequestParams),
                         adLoadListener);
                 }
-                catch
+                catch (Exception e)
                 {
+                    Log.E("LG_AD_RewardVideo_LoadRewardAd exception " + e);
+                    UnityDispatcher.PostTask(() => { if (!disposed) OnLoadError?.Invoke(-1, e.Message); });
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);
@@ -69,8 +73,8 @@ namespace FenvaDex.Union
         /// </summary>
         public override void ShowRewardAd()
         {
-            // No null check on the ad: showing before a load throws inside the runnable and is
-            // silently ignored.
+            // No null check on the ad: showing before a load throws inside the runnable, which is
+            // logged and reported through OnVideoError_Interaction.
             AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
             {
                 try
@@ -79,8 +83,10 @@ namespace FenvaDex.Union
                     androidRewardVideoAd.Call("setInteractionCallback", adInteractionListener);
                     androidRewardVideoAd.Call("showRewardVideoAd", LGAndroidCoreObjectFactory.GetActivity());
                 }
-                catch
+                catch (Exception e)
                 {
+                    Log.E("LG_AD_RewardVideo_ShowRewardAd exception " + e);
+                    UnityDispatcher.PostTask(() => { if (!disposed) OnVideoError_Interaction?.Invoke(); });
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);

@@ -12,6 +12,7 @@ namespace FenvaDex.Union
         private SplashAdLoadCallback adLoadListener;
         private AndroidJavaObject androidSplashAd;
         private SplashAdInteractionCallback adInteractionListener;
+        private bool disposed;
 
         /// <summary>
         /// Dispose the object
@@ -19,6 +20,7 @@ namespace FenvaDex.Union
         public override void Dispose()
         {
             // Same teardown order as the other ads: listeners first, then destroy the Java ad.
+            disposed = true;
             if (adLoadListener != null)
             {
                 adLoadListener.Dispose();
@@ -45,6 +47,7 @@ namespace FenvaDex.Union
         {
             AndroidJavaRunnable runnable = new AndroidJavaRunnable(() =>
             {
+                if (disposed) return;
                 try
                 {
                     // A new load listener replaces the previous one without disposing it.
@@ -57,6 +60,7 @@ namespace FenvaDex.Union
                 catch (Exception e)
                 {
                     Log.E(TAG_BANNER + "_LoadSplashAd exception " + e?.ToString());
+                    UnityDispatcher.PostTask(() => { if (!disposed) OnLoadError?.Invoke(-1, e.Message); });
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);
