@@ -15,8 +15,8 @@ public class Brick : MonoBehaviour
     private bool isOver;
 
     private bool isPick;
-    private bool isSelay;
-    private float selayTime;
+    private bool isDelay;
+    private float delayTime;
     /// <summary>
     /// ²ÊÉ«×©¿éºóÃæµÄ·îÃë2019.09.07
     /// </summary>
@@ -219,8 +219,8 @@ public class Brick : MonoBehaviour
         // go off all at once.
         planY = plany - UnityEngine.Random.Range(1f, 4f);
         // Bricks launch one after another, 0.08 s apart, by stack index.
-        selayTime = 0.08f * index;
-        isSelay = true;
+        delayTime = 0.08f * index;
+        isDelay = true;
         isBroken = true;
     }
     public void DestroySelf()
@@ -256,12 +256,12 @@ public class Brick : MonoBehaviour
                 tuowei.SetActive(false);
             }
         }
-        if (isSelay)
+        if (isDelay)
         {
-            selayTime -= Time.deltaTime;
-            if (selayTime <= 0)
+            delayTime -= Time.deltaTime;
+            if (delayTime <= 0)
             {
-                isSelay = false;
+                isDelay = false;
                 OverThrow2();
             }
         }

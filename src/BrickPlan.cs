@@ -233,9 +233,9 @@ public class BrickPlan : MonoBehaviour
     {
         if (myMatrix.IsCatapult == 0)
         {
-            int cout = CreateBricks(colorId);
+            int count = CreateBricks(colorId);
             // Records the shortfall as debt; Add throws if this color already has an entry.
-            colorIDs.Add(colorId, platNum - cout);
+            colorIDs.Add(colorId, platNum - count);
             if (!isRand) isRand = true;
         }
     }

@@ -14,7 +14,7 @@ public class CameraControl : MonoBehaviour
     private bool isOver;
     private Vector3 startPos = Vector3.zero;
     private Vector3 endPos = Vector3.zero;
-    private Vector3 camerePos = Vector3.zero;
+    private Vector3 cameraPos = Vector3.zero;
     private float speed;
     private bool isShake;
     private int shakeCount = 4;
@@ -22,7 +22,7 @@ public class CameraControl : MonoBehaviour
     void Start()
     {
         cameraTran = transform.GetChild(0);
-        camerePos = cameraTran.localPosition;
+        cameraPos = cameraTran.localPosition;
         uiCtrl = FindObjectOfType<UIControl>();
         myListener = cameraTran.GetComponent<AudioListener>();
     }
@@ -55,12 +55,12 @@ public class CameraControl : MonoBehaviour
         // Pan speed is twice the distance, so the pan takes about half a second whatever the
         // length.
         speed = Mathf.Abs((endPos - startPos).magnitude) * 2;
-        camerePos.z = -12;
+        cameraPos.z = -12;
         // cSpeed becomes the distance to z = -12, so the camera zoom also takes about one second.
         cSpeed = -12 - cameraTran.localPosition.z;
         isOver = true;
     }
-    public void GameOver2()
+    public void PlayerOver()
     {
         isInit = false;
     }
@@ -81,22 +81,22 @@ public class CameraControl : MonoBehaviour
             // z = -17, up to -22 at 80.
             if (length <= 30)
             {
-                camerePos.z = -12;
+                cameraPos.z = -12;
             }
             else if (length <= 80)
             {
-                camerePos.z = -12 - (length - 30) * 0.2f;
+                cameraPos.z = -12 - (length - 30) * 0.2f;
             }
             else
             {
-                camerePos.z = -22;
+                cameraPos.z = -22;
             }
-            cameraTran.localPosition = Vector3.MoveTowards(cameraTran.localPosition, camerePos, cSpeed * Time.deltaTime);
+            cameraTran.localPosition = Vector3.MoveTowards(cameraTran.localPosition, cameraPos, cSpeed * Time.deltaTime);
         }
         if (isOver)
         {
             transform.position = Vector3.MoveTowards(transform.position, endPos, speed * Time.deltaTime);
-            cameraTran.localPosition = Vector3.MoveTowards(cameraTran.localPosition, camerePos, cSpeed * Time.deltaTime);
+            cameraTran.localPosition = Vector3.MoveTowards(cameraTran.localPosition, cameraPos, cSpeed * Time.deltaTime);
         }
         if (isShake)
         {

@@ -23,9 +23,9 @@ public class GameControl : MonoBehaviour
     {
     }
 
-    public void InitScence(Level leveldata, MyScene scenedata)
+    public void InitScene(Level leveldata, MyScene scenedata)
     {
-        uiCtrl = UIControl.FindObjectOfType<UIControl>();
+        uiCtrl = FindObjectOfType<UIControl>();
         humans = GameObject.Find("humans");
         names = GameObject.Find("names");
         propPre = uiCtrl.GetPropPre();
@@ -33,7 +33,7 @@ public class GameControl : MonoBehaviour
         sceneData = scenedata;
 
         //初始化背景和墙壁
-        CameraControl camera = CameraControl.FindObjectOfType<CameraControl>();
+        CameraControl camera = FindObjectOfType<CameraControl>();
         camera.SetSkyBox(levelData.SkyBox);
         // A level value of 0 hides every object tagged IsWall; any other value keeps them.
         if (levelData.IsWall == 0)
@@ -200,7 +200,7 @@ public class GameControl : MonoBehaviour
     public void PlayerOver()
     {
         CameraControl camera = FindObjectOfType<CameraControl>();
-        camera.GameOver2();
+        camera.PlayerOver();
 
         for (int i = 0; i < humans.transform.childCount; i++)
         {

@@ -35,7 +35,7 @@ public class PlayerControl : MonoBehaviour,HumanComponent
     float flyTime;
     bool isCatapult;
     Vector3 dapSpeed = Vector3.zero;
-    bool isDapFrist;
+    bool isDapFirst;
     int catapultIndex;
     protected bool isSlide;
     bool isShortUp;
@@ -99,9 +99,9 @@ public class PlayerControl : MonoBehaviour,HumanComponent
         }
         if(isCatapult)
         {
-            if(isDapFrist)
+            if(isDapFirst)
             {
-                isDapFrist=false;
+                isDapFirst=false;
                 playRb.velocity=dapSpeed;
             }
         }
@@ -389,7 +389,7 @@ public class PlayerControl : MonoBehaviour,HumanComponent
                         // The door tag's suffix (DoorUp_2 gives 2) selects which row's brick plan
                         // on the new platform is taken.
                         int rowNum = int.Parse(other.gameObject.tag.Split('_')[1]);
-                        brickPlan = GameObject.Find(("brickPlan_"+planNum.ToString()+"_"+rowNum.ToString())).GetComponent<BrickPlan>();
+                        brickPlan = GameObject.Find("brickPlan_"+planNum.ToString()+"_"+rowNum.ToString()).GetComponent<BrickPlan>();
                         brickPlan.PlayerAdvent(colorID);
                     }
                     else
@@ -451,17 +451,17 @@ public class PlayerControl : MonoBehaviour,HumanComponent
             if(dirAngle>-90f&&dirAngle<90f)
             {
                 MeshRenderer meshCmp = collision.gameObject.GetComponent<MeshRenderer>();
-                Material colorMeat = gameCtrl.GetManColor(colorID);
+                Material colorMat = gameCtrl.GetManColor(colorID);
                 // Assigning .material creates an instance whose name gains " (Instance)", so this
                 // compares with the stair's current colour.
-                if(meshCmp.material.name!=colorMeat.name+" (Instance)")
+                if(meshCmp.material.name!=colorMat.name+" (Instance)")
                 {
                     
                     
                     if(backpack.transform.childCount>0)
                     {
                         meshCmp.enabled = true;
-                        meshCmp.material = colorMeat;
+                        meshCmp.material = colorMat;
                         GameObject brick = backpack.transform.GetChild(backpack.transform.childCount-1).gameObject;
                         brick.GetComponent<Brick>().DestroySelf();
                     }
@@ -489,8 +489,8 @@ public class PlayerControl : MonoBehaviour,HumanComponent
                 if(collision.gameObject.transform.parent.gameObject.GetComponent<MeshRenderer>().enabled)
                 {
                     MeshRenderer meshCmp = collision.gameObject.transform.parent.gameObject.GetComponent<MeshRenderer>();
-                    Material colorMeat = gameCtrl.GetManColor(colorID);
-                    if(meshCmp.material.name!=colorMeat.name+" (Instance)"&&backpack.transform.childCount==0)
+                    Material colorMat = gameCtrl.GetManColor(colorID);
+                    if(meshCmp.material.name!=colorMat.name+" (Instance)"&&backpack.transform.childCount==0)
                     {
                         
                         
@@ -572,7 +572,7 @@ public class PlayerControl : MonoBehaviour,HumanComponent
                     if(planNum<4)
                     {
                         dieHeight = this.transform.position.y-2f;
-                        brickPlan = GameObject.Find(("brickPlan_"+planNum.ToString()+"_"+1.ToString())).GetComponent<BrickPlan>();
+                        brickPlan = GameObject.Find("brickPlan_"+planNum.ToString()+"_1").GetComponent<BrickPlan>();
                         brickPlan.PlayerAdvent(colorID);
                         isCatapult=false;
                         catapultIndex=0;
@@ -610,7 +610,7 @@ public class PlayerControl : MonoBehaviour,HumanComponent
             anim.SetBool("isRun",false);
             // The 1.1 factor slightly overshoots the computed landing point.
             dapSpeed = GetDapSpeed(nextCatapult)*1.1f;
-            isDapFrist = true;
+            isDapFirst = true;
             catapultIndex++;
             
         }
@@ -654,8 +654,8 @@ public class PlayerControl : MonoBehaviour,HumanComponent
         float fallTime = Mathf.Sqrt(2*height/9.8f);
         float time = fallTime+1f;
         float yStart = 9.8f*fallTime;
-        float xzStar = targetPos.magnitude/time;
-        Vector3 speed = targetPos.normalized*xzStar;
+        float xzSpeed = targetPos.magnitude/time;
+        Vector3 speed = targetPos.normalized*xzSpeed;
         speed.y = yStart;
         return speed;
     }

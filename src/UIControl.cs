@@ -69,20 +69,20 @@ public class UIControl : MonoBehaviour
             Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY", "Umeng");
         }
 
-        // InitData has to run first, since InitUI and InitScence read userData and levels.
-        // InitScence comes last because it needs the loaded prefabs.
+        // InitData has to run first, since InitUI and InitScene read userData and levels.
+        // InitScene comes last because it needs the loaded prefabs.
         InitData();
-        InitGameScence();
+        InitGameScene();
         InitSkyBox();
         InitColor();
         InitPlayer();
         InitBrick();
         InitProp();
         InitUI();
-        InitScence();
+        InitScene();
     }
 
-    private void InitGameScence() 
+    private void InitGameScene() 
     {
         // These keys must match scene names in sceneData.json exactly, including the capital
         // letter in "Game006".
@@ -213,7 +213,7 @@ public class UIControl : MonoBehaviour
         SaveData();
     }
 
-    public GameObject GetScence(string name) 
+    public GameObject GetScene(string name) 
     {
         return gamePres[name];
     }
@@ -310,16 +310,16 @@ public class UIControl : MonoBehaviour
         return userData.setStatus[1] > 0;
     }
 
-    public void InitScence() 
+    public void InitScene() 
     {
         // Once every level is cleared, no scene is built, and StartClick then does nothing.
         if (GetCurLevel() < levels.LevelDatas.Count)
         {
             int sceneID = levels.LevelDatas[GetCurLevel()].SceneID;
             string sceneName = scenes.SceneDatas[sceneID].Name;
-            GameObject scence = Instantiate(GetScence(sceneName), new Vector3(0, 0, 0), Quaternion.Euler(0,0,0));
-            gameCtrl = scence.AddComponent<GameControl>();
-            gameCtrl.InitScence(levels.LevelDatas[GetCurLevel()], scenes.SceneDatas[sceneID]);
+            GameObject scene = Instantiate(GetScene(sceneName), new Vector3(0, 0, 0), Quaternion.Euler(0,0,0));
+            gameCtrl = scene.AddComponent<GameControl>();
+            gameCtrl.InitScene(levels.LevelDatas[GetCurLevel()], scenes.SceneDatas[sceneID]);
         }
         else
         {
@@ -328,11 +328,11 @@ public class UIControl : MonoBehaviour
     }
 
     /// <summary>
-    /// DestroyImmediate removes the map at once, so the InitScence call that follows cannot find
+    /// DestroyImmediate removes the map at once, so the InitScene call that follows cannot find
     /// the old GameControl. The children are destroyed back to front because the child list
     /// shrinks.
     /// </summary>
-    public void ClearScence() 
+    public void ClearScene() 
     {
         // 地图
         DestroyImmediate(FindObjectOfType<GameControl>().gameObject);
@@ -505,8 +505,8 @@ public class UIControl : MonoBehaviour
         startPage.SetActive(true);
         UpdateStartText();
 
-        ClearScence();
-        InitScence();
+        ClearScene();
+        InitScene();
     }
 
     private void ShowFail() 
@@ -525,8 +525,8 @@ public class UIControl : MonoBehaviour
         losePage.SetActive(false);
         startPage.SetActive(true);
 
-        ClearScence();
-        InitScence();
+        ClearScene();
+        InitScene();
     }
 
     public void LoseAd() 
@@ -551,8 +551,8 @@ public class UIControl : MonoBehaviour
         startPage.SetActive(true);
         UpdateStartText();
 
-        ClearScence();
-        InitScence();
+        ClearScene();
+        InitScene();
     }
 
     public void ShowShop() 
