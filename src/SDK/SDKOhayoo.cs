@@ -130,12 +130,12 @@ namespace SDK
         }
         private void OnRewardedAdShow()
         {
-            PrintD(("onRewardedAdShow"));
+            PrintD("onRewardedAdShow");
         }
 
         private void OnRewardClick()
         {
-            PrintD(("onRewardClick"));
+            PrintD("onRewardClick");
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace SDK
         private void OnRewardedAdClosed()
         {
           
-            PrintD(("onRewardedAdClosed"));
+            PrintD("onRewardedAdClosed");
             if (isAdComplete)
             {
                 SDKManager.Instance().OnRewardVideoComplete();
@@ -160,7 +160,7 @@ namespace SDK
 
         private void OnVideoError()
         {
-            PrintD(("onVideoError"));
+            PrintD("onVideoError");
             SDKManager.Instance().OnRewardVideoError();
         }
         
@@ -173,13 +173,13 @@ namespace SDK
         private void Android_OnVideoComplete()
         {
             isAdComplete = true;
-            PrintD(("onVideoComplete"));
+            PrintD("onVideoComplete");
         }
 
         private void Android_OnSkippedVideo()
         {
             isAdComplete = false;
-            PrintD(("onSkippedVideo"));
+            PrintD("onSkippedVideo");
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace FenvaDex.Union
         /// <summary>
         /// banner
         /// </summary>
-        public static AndroidJavaObject MediaionBannerAdDTO(LGBannerAdRequestParams bannerAdRequestParams)
+        public static AndroidJavaObject MediationBannerAdDTO(LGBannerAdRequestParams bannerAdRequestParams)
         {
             var mediaionBannerAdDTO = CreateAndSetBaseAndroidJavaObject(
                 "com.ss.union.game.sdk.core.ad_mediation.dto.LGMediationAdNativeBannerAdDTO", bannerAdRequestParams);

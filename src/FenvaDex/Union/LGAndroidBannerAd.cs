@@ -58,7 +58,7 @@ namespace FenvaDex.Union
                     adLoadListener = new BannerAdLoadCallback(this);
                     LGAndroidCoreObjectFactory.GetMediationAdService().Call("loadBannerAd",
                         LGAndroidCoreObjectFactory.GetActivity(),
-                        CSharpParamsToAndroidJavaObjectHelper.MediaionBannerAdDTO(bannerAdRequestParams),
+                        CSharpParamsToAndroidJavaObjectHelper.MediationBannerAdDTO(bannerAdRequestParams),
                         adLoadListener);
                 }
                 catch (Exception e)

@@ -8,7 +8,7 @@ namespace FenvaDex.Union
     /// </summary>
     public class LGAndroidSplashAd : LGAbsSplashAd
     {
-        private static string TAG_BANNER = "LG_AD_Splash";
+        private static string TAG_SPLASH = "LG_AD_Splash";
         private SplashAdLoadCallback adLoadListener;
         private AndroidJavaObject androidSplashAd;
         private SplashAdInteractionCallback adInteractionListener;
@@ -59,7 +59,7 @@ namespace FenvaDex.Union
                 }
                 catch (Exception e)
                 {
-                    Log.E(TAG_BANNER + "_LoadSplashAd exception " + e?.ToString());
+                    Log.E(TAG_SPLASH + "_LoadSplashAd exception " + e?.ToString());
                     UnityDispatcher.PostTask(() => { if (!disposed) OnLoadError?.Invoke(-1, e.Message); });
                 }
             });
@@ -82,7 +82,7 @@ namespace FenvaDex.Union
                 }
                 catch (Exception e)
                 {
-                    Log.E(TAG_BANNER + "_ShowSplashAd exception " + e?.ToString());
+                    Log.E(TAG_SPLASH + "_ShowSplashAd exception " + e?.ToString());
                 }
             });
             LGAndroidCoreObjectFactory.GetActivity().Call("runOnUiThread", runnable);
