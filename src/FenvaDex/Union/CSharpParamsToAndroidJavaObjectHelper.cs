@@ -37,13 +37,13 @@ namespace FenvaDex.Union
         /// </summary>
         public static AndroidJavaObject MediationBannerAdDTO(LGBannerAdRequestParams bannerAdRequestParams)
         {
-            var mediaionBannerAdDTO = CreateAndSetBaseAndroidJavaObject(
+            var mediationBannerAdDTO = CreateAndSetBaseAndroidJavaObject(
                 "com.ss.union.game.sdk.core.ad_mediation.dto.LGMediationAdNativeBannerAdDTO", bannerAdRequestParams);
             // Both banner extras are set after the base fields, so they cannot be overwritten by
             // the shared setup.
-            mediaionBannerAdDTO.Set("refreshTime", bannerAdRequestParams.refreshTime);
-            mediaionBannerAdDTO.Set("allowShowCloseBtn", bannerAdRequestParams.allowShowCloseBtn);
-            return mediaionBannerAdDTO;
+            mediationBannerAdDTO.Set("refreshTime", bannerAdRequestParams.refreshTime);
+            mediationBannerAdDTO.Set("allowShowCloseBtn", bannerAdRequestParams.allowShowCloseBtn);
+            return mediationBannerAdDTO;
         }
 
         /// <summary>
@@ -51,14 +51,14 @@ namespace FenvaDex.Union
         /// </summary>
         public static AndroidJavaObject MediationSplashAdDTO(LGSplashAdRequestParams splashAdRequestParams)
         {
-            var mediaionSplashAdDTO =
+            var mediationSplashAdDTO =
                 CreateAndSetBaseAndroidJavaObject(
                     "com.ss.union.game.sdk.core.ad_mediation.dto.LGMediationAdSplashAdDTO", splashAdRequestParams);
             // The C# field defaultCodeId maps to the Java field defaultAdRitId; the names differ
             // on purpose of the mapping and must stay paired.
-            mediaionSplashAdDTO.Set("defaultAdRitId", splashAdRequestParams.defaultCodeId);
-            mediaionSplashAdDTO.Set("timeOut", splashAdRequestParams.timeOut);
-            return mediaionSplashAdDTO;
+            mediationSplashAdDTO.Set("defaultAdRitId", splashAdRequestParams.defaultCodeId);
+            mediationSplashAdDTO.Set("timeOut", splashAdRequestParams.timeOut);
+            return mediationSplashAdDTO;
         }
 
         /// <summary>
